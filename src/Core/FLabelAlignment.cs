@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum FLabelAlignment
+{
+    Center,
+    Left,
+    Right,
+    Custom
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface FMultiTouchableInterface 
+{	
+	void HandleMultiTouch (FTouch[] touches);
+}

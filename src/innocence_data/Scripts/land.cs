@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class land : MonoBehaviour
+{
+	private void Awake()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}
