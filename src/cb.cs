@@ -485,6 +485,15 @@ public partial class maingame : MonoBehaviour {
 		yyy.spbody.sprite=xyz;
 		yyy.TurnOn(chestbody.transform.position);
 	}
+	void AddPopupc(string type, int count, Vector3 pos){
+		for(int i=0;i<count;i++){
+			cbounce yyy = gemitems.Find (delegate(cbounce x){ return !x.isactive && x.mytype==type;});
+			if(yyy==null){
+				return;
+			}
+			yyy.TurnOn(pos);
+		}
+	}
 	public Vector3 UpperRes {
 		get {
 			return upres.transform.position;
@@ -495,6 +504,24 @@ public partial class maingame : MonoBehaviour {
 		chestbody.enabled=false;
 		chestwarning.enabled=false;
 		cheststatus=-1;
+	}
+	public void TurnOnChest(){
+	}
+	void AddGold(){
+	}
+	void killgold(){
+	}
+	void WorldSet(){
+		List<holder> marks = new List<holder>(FindObjectsOfType<holder>());
+		marks.Sort(delegate(holder a, holder b){ return string.CompareOrdinal(a.typex, b.typex);});
+		foreach (holder h in marks) {
+			if(h.typex=="mstand") mstandpos=h.transform;
+			if(h.typex=="goldstart") goldstart=h.transform;
+			if(h.typex=="goldend") goldend=h.transform;
+			if(h.typex=="upres") upres=h.transform;
+			if(h.typex.StartsWith("herospot")) herostandspot.Add(h.transform);
+		}
+		alllands.AddRange(FindObjectsOfType<land>());
 	}
 	void Awake(){
 		Application.targetFrameRate = 30;

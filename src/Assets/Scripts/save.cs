@@ -672,7 +672,7 @@ public class save {
 			double v=1;
 			if(aceared.Count>0){
 				for(int i=0;i<aceared.Count;i++){
-					if((int)values.mm.allac[aceared[i]].Type==(int)actype.extradps){
+					if((int)values.mm.allac[aceared[i]].Type==(int)actype.dps){
 						v*=1+values.mm.allac[aceared[i]].bonus;
 					}
 				}
@@ -1183,7 +1183,7 @@ public class save {
 			return System.Math.Round(dp,0);
 		}
 	}
-	public void heroreroll(bool costmoney){
+	public void heroreroll(bool costmoney=true){
 		herotobuy.Clear();
 		List<int> herototals=new List<int>();
 		rrsspent++;

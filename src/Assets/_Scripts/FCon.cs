@@ -225,14 +225,14 @@ public class FCon
             uibnew[bname].textdefault = co;
     }
 
-    public void SetButtonPicture(string bname, string mo, string nomo, bool showafter = false)
+    public void SetButtonPicture(string bname, string mo, string nomo = null, bool showafter = false)
     {
         if (!uibnew.ContainsKey(bname))
         {
             Debug.Log("no button set picture: " + bname);
             return;
         }
-        uibnew[bname].setnewmo(mo, nomo);
+        uibnew[bname].setnewmo(mo, nomo ?? mo);
         if (showafter)
             uibnew[bname].show();
     }
@@ -261,7 +261,7 @@ public class FCon
         uibnew[bname].show();
     }
 
-    public void SelectBut(string bname, bool on)
+    public void SelectBut(string bname, bool on = true)
     {
         if (on) uibnew[bname].selecton(); else uibnew[bname].selectoff();
     }

@@ -7,6 +7,81 @@ using System.Linq;
 
 public partial class maingame : MonoBehaviour
 {
+    //scene references, filled by the scene
+    public Canvas savefield;
+    public InputField saveenter;
+    public List<monster> monsters = new List<monster>();
+    public goldice goldic;
+    public Material goldmaterial;
+    public ParticleSystem goldparts;
+    public List<igchar2> shownchars = new List<igchar2>();
+    public cyrstalbob mainc;
+    public SpriteRenderer chestbody;
+    public SpriteRenderer chestshadow;
+    public SpriteRenderer chestwarning;
+    public List<Sprite> chestspr = new List<Sprite>();
+    public List<chestbounce> chestitems = new List<chestbounce>();
+    public List<cbounce> gemitems = new List<cbounce>();
+    public GameObject Basicsp;
+    public Material sptwo;
+    public AudioSource mainsound;
+    public List<AudioClip> othersounds = new List<AudioClip>();
+
+    //set by WorldSet from the scene's markers and maps
+    public Transform mstandpos;
+    public Transform goldstart;
+    public Transform goldend;
+    public Transform upres;
+    public List<Transform> herostandspot = new List<Transform>();
+    public List<land> alllands = new List<land>();
+
+    public save S;
+    List<ToAdd> incres = new List<ToAdd>();
+    public FCon discon, popupcon, popupcon2, HpCon, topcon, skillbar, misccon, misccon2, wptrialcon, helpcon, diecon, abmocon, popupbackercon;
+    public string extracon = string.Empty;
+    bool mousedown;
+    bool rewardmd;
+    bool helppaused;
+    bool gamegoing = true;
+    FTouchManager touchhandle;
+    int miscint;
+    int buyamount = 1;
+    int heroupsel = -1;
+    int herouplayerbuy;
+    public bool herupisdirty;
+    int buyherosel = -1;
+    double costof1, costof10, costof50, costof500, costof5000, costof25k, costof250k, costof500k, costof1m;
+    int rscroll;
+    public bool goldscoopup;
+    public int goldscoophp;
+    int cheststatus;
+    public int newmtimer;
+    public int activemonster;
+    int forcemonster = -1;
+    public int playerhpx = -325;
+    public List<usedskill> skillsup = new List<usedskill>();
+    public int barryguardtick = -1;
+    public int trevorspreestarted;
+    public double cerethspreebonus = 1;
+    public double allyspreebonus = 1;
+    public double trevorspree = 1;
+    int ammultiskill = 1;
+    public List<acment> allac = new List<acment>();
+    List<string> chestitemtext = new List<string>();
+    List<int> rstoadd = new List<int>();
+    double gfromsave;
+    int levelfromsaveload;
+    int rcycletimer;
+    List<TextAsset> CharText = new List<TextAsset>();
+    Dictionary<string, SpritePart> CharSprite = new Dictionary<string, SpritePart>();
+    public Color fakewhite = new Color(0.9f, 0.9f, 0.8f);
+    public Color orange = new Color(1f, 0.6f, 0.1f);
+    public Color topther = new Color(0.75f, 0.5f, 1f);
+    public Color fakeblue = new Color(0.4f, 0.6f, 1f);
+    const string PasswordHash = "br4z3nN3xus";
+    const string SaltKey = "cl1ck3rSalt";
+    const string VIKey = "@1B2c3D4e5F6g7H8";
+
     IEnumerator TickE()
     {
         while (gamegoing)
@@ -138,6 +213,26 @@ public partial class maingame : MonoBehaviour
         }
         PlayerPrefs.SetString("save", fin);
         PlayerPrefs.Save();
+    }
+
+    void makemmcon()
+    {
+    }
+
+    void openquitcon()
+    {
+    }
+
+    void openhardel()
+    {
+    }
+
+    void setmusic()
+    {
+    }
+
+    void setsounds()
+    {
     }
 
     void OnApplicationQuit()

@@ -41,7 +41,7 @@ public partial class maingame : MonoBehaviour {
     #endregion
 
     #region SKILLTICKERS
-    private void SkillTick(bool anddisplay) {
+    private void SkillTick(bool anddisplay = true) {
         if (helppaused) { return; } //so they don't go off during a pause
         for (int i = skillsup.Count - 1; i > -1; i--) {
             skillsup[i].activeseconds -= 1;

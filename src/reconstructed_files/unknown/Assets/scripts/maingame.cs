@@ -787,6 +787,15 @@ public partial class maingame : MonoBehaviour
 		
 		
 	}
+	void rewardcycle ()
+	{
+	}
+	void openrewards ()
+	{
+	}
+	void openrewardsitem ()
+	{
+	}
 	public void AddReward (int id, bool tofront = false)
 	{
 		if (S.aceared.Contains(id)){
