@@ -1,0 +1,28 @@
+// J1: a new game starts paused under the help popup, with the HUD and both HP bars.
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void NewGameShowsHelpPausedThenHud()
+    {
+        Host h = Play.Start(keepHelp: true);
+        string look = h.Look();
+        Assert.Contains("label \"Brazen Clicker\"", look);
+        double hp = h.Game.S.nexushp;
+        h.Run("wait 2");
+        Assert.Equal(hp, h.Game.S.nexushp);
+        Play.Press(h, h.Look().Contains("\"Okay\"") ? "Okay" : h.Look().Contains("\"Thanks\"") ? "Thanks" : h.Look().Contains("\"Close\"") ? "Close" : "Exit");
+        look = h.Look();
+        Assert.DoesNotContain("Brazen Clicker", look);
+        Assert.Contains("label \"Nexus Level 1 - 0%\"", look);
+        Assert.Contains("label \"@0\"", look);
+        Assert.Contains(" DPS\"", look);
+        Assert.Contains("label \"Nexus - ", look);
+        Assert.Matches("label \"\\w+ - [0-9.]+ HP\" at 325,-170", look);
+        h.Run("wait 2");
+        Assert.True(h.Game.S.nexushp < hp);
+        Assert.Empty(Engine.exceptions);
+    }
+}
