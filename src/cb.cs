@@ -506,10 +506,40 @@ public partial class maingame : MonoBehaviour {
 		cheststatus=-1;
 	}
 	public void TurnOnChest(){
+		if(cheststatus==1){
+			return;
+		}
+		chestbody.sprite=chestspr[0];
+		chestshadow.enabled=true;
+		chestbody.enabled=true;
+		chestwarning.enabled=true;
+		cheststatus=0;
 	}
 	void AddGold(){
+		goldscoopup=true;
+		goldscoophp=15;
+		goldic.TurnOn();
+		double cd=20*60;
+		for(int i=0;i<S.aceared.Count;i++){
+			if(allac[S.aceared[i]].Type==actype.reaper){
+				cd*=1-allac[S.aceared[i]].bonus;
+			}
+		}
+		cd*=1-(S.heromult("mareem")/100);
+		S.goldrcd=(int)cd;
 	}
 	void killgold(){
+		S.addgoldkill();
+		string won="Double damage for 60 seconds!";
+		if(UnityEngine.Random.Range(0,2)==0){
+			S.golddouble=60;
+		}else{
+			S.golddoubleexp=60;
+			won="Double experience for 60 seconds!";
+		}
+		goldscoopup=false;
+		popupcon.AddPop("Golden Reaper defeated!", "fonto", Color.yellow, 0, -225, 120, 0.4f, false, false, false);
+		popupcon.AddPop(won, "fonto", Color.green, 0, -265, 120, 0.35f, false, false, false);
 	}
 	void WorldSet(){
 		List<holder> marks = new List<holder>(FindObjectsOfType<holder>());
