@@ -217,22 +217,116 @@ public partial class maingame : MonoBehaviour
 
     void makemmcon()
     {
+        misccon = new FCon(true);
+        topcon.HideAll();
+        HpCon.HideAll();
+        skillbar.HideAll();
+        discon.HideAll();
+
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 480);
+        misccon.AddMoveC(Color.white);
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 460);
+        misccon.AddMoveC(Color.black);
+        misccon.AddMove("System", "fonto", orange, 0, 190, "title", .65f, FLabelAlignment.Center);
+        misccon.AddBut("iconx", "iconx", 400, 190, -1, "back", true, .25f);
+
+        misccon.AddBut("button", "button", -150, 110, -1, "save", true, .5f);
+        misccon.AddButText(false, "Save", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", 150, 110, -1, "load", true, .5f);
+        misccon.AddButText(false, "Load", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", -150, 30, -1, "music", true, .5f);
+        misccon.AddButText(false, "Music", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", 150, 30, -1, "sound", true, .5f);
+        misccon.AddButText(false, "Sound", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", -150, -50, -1, "delete", true, .5f);
+        misccon.AddButText(false, "Delete Save", "fonto", Color.red, FLabelAlignment.Center, 0, 3, .3f);
+        if (Application.isEditor || Application.isMobilePlatform)
+        {
+            misccon.AddBut("button", "button", 150, -50, -1, "quit", true, .5f);
+            misccon.AddButText(false, "Quit", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
+        {
+            misccon.AddBut("button", "button", -150, -130, -1, "rate", true, .5f);
+            misccon.AddButText(false, "Rate", "fonto", Color.yellow, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        if (Application.platform == RuntimePlatform.WP8Player)
+        {
+            misccon.AddBut("button", "button", 150, -130, -1, "buy", true, .5f);
+            misccon.AddButText(false, "Buy", "fonto", Color.yellow, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        setmusic();
+        setsounds();
+        misccon.ShowAll();
     }
 
     void openquitcon()
     {
+        misccon = new FCon(true);
+        extracon = "quit";
+        topcon.HideAll();
+        HpCon.HideAll();
+        skillbar.HideAll();
+        discon.HideAll();
+
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        misccon.AddMoveC(Color.white);
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        misccon.AddMoveC(Color.black);
+        misccon.AddMove("Quit", "fonto", orange, 0, 160, "title", .65f, FLabelAlignment.Center);
+        misccon.AddMove("Your game will be saved before you go.", "fonto", Color.white, 0, 60, "line0", .35f, FLabelAlignment.Center);
+
+        misccon.AddBut("iconx", "iconx", -320, -130, -1, "back", true, .5f);
+        misccon.AddButText(true, "Cancel", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        misccon.AddBut("iconx", "iconx", 320, -130, -1, "quit", true, .5f);
+        misccon.AddButText(true, "Quit", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
     }
 
     void openhardel()
     {
+        diecon = new FCon(true);
+
+        diecon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        diecon.AddMoveC(Color.white);
+        diecon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        diecon.AddMoveC(Color.black);
+        diecon.AddMove("Delete Save", "fonto", Color.red, 0, 160, "title", .65f, FLabelAlignment.Center);
+        diecon.AddMove("Delete your save and start a new game?", "fonto", Color.white, 0, 60, "line0", .4f, FLabelAlignment.Center);
+        diecon.AddMove("This cannot be undone.", "fonto", Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
+
+        diecon.AddBut("iconx", "iconx", -320, -130, -1, "no", true, .5f);
+        diecon.AddButText(true, "No", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        diecon.AddBut("iconx", "iconx", 320, -130, -1, "yes", true, .5f);
+        diecon.AddButText(true, "Yes", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
     }
 
     void setmusic()
     {
+        if (S.musicon)
+        {
+            misccon.SetButtonText("music", "Music: On");
+            if (!mainsound.isPlaying)
+            {
+                mainsound.Play();
+            }
+        }
+        else
+        {
+            misccon.SetButtonText("music", "Music: Off");
+            mainsound.Stop();
+        }
     }
 
     void setsounds()
     {
+        if (S.soundon)
+        {
+            misccon.SetButtonText("sound", "Sound: On");
+        }
+        else
+        {
+            misccon.SetButtonText("sound", "Sound: Off");
+        }
     }
 
     void OnApplicationQuit()
@@ -900,7 +994,7 @@ public partial class maingame : MonoBehaviour
         }
         catch
         {
-            LoadFromString(failsafe, true);
+            LoadFromString(Encrypt(failsafe), true);
             popupcon.AddPop("Invalid data", "fonto", Color.red, 0, 0, 60, 0.35f, false, false, false, 0f);
             return;
         }
