@@ -25,4 +25,17 @@ public class StartTests
         Assert.True(h.Game.S.nexushp < hp);
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void WithASaveTheGameLoadsInsteadOfHelp()
+    {
+        string prefs = System.IO.Path.GetTempPath() + System.Guid.NewGuid() + ".prefs";
+        Host h = Play.Start(prefs: prefs);
+        h.Game.S.curlevel = 3;
+        h.Run("quit");
+        h = Play.Start(keepHelp: true, prefs: prefs);
+        Assert.Equal(3, h.Game.S.curlevel);
+        Assert.DoesNotContain("Brazen Clicker", h.Look());
+        Assert.Contains("label \"Nexus Level 3", h.Look());
+    }
 }
