@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.Advertisements;
 
 public partial class maingame : MonoBehaviour {
 
@@ -549,7 +550,12 @@ public partial class maingame : MonoBehaviour {
 		misccon.ShowAll ();
 	}
 	public void WatchVideo(){
-			
+		Advertisement.Show(null, new ShowOptions{ resultCallback = result => {
+			if(result==ShowResult.Finished){
+				S.secondtimer=3*60*60;
+				discon.HideB("more");
+			}
+		}});
 	}
 	IEnumerator AddParts(){
 			if(Application.platform!=RuntimePlatform.Android){
@@ -694,6 +700,7 @@ public partial class maingame : MonoBehaviour {
 		StartCoroutine("TickE");
 		StartCoroutine("DPSTick");
 		StartCoroutine("SaveTick");
+		StartCoroutine("AddParts");
 		popupcon2.ToFront();
 		popupcon.ToFront();
 		if (!Application.isEditor) {

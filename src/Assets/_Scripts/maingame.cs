@@ -108,6 +108,10 @@ public partial class maingame : MonoBehaviour
             {
                 S.golddoubleexp -= 1;
             }
+            if (S.secondtimer > 0)
+            {
+                S.secondtimer -= 1;
+            }
             yield return new WaitForSeconds(1f);
         }
     }
