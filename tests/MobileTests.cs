@@ -53,19 +53,19 @@ public class MobileTests
         h.Run("click -580 -225");
         Play.Press(h, "Don't Watch");
         Assert.DoesNotContain("\"Bonus\"", h.Look());
-        h.Run("click -580 -225");
-        Play.Press(h, "Watch");
-        Assert.Equal(0, h.Game.S.secondtimer);
-        Assert.Contains("sprite iconmore", h.Look());
-        Advertisement.result = ShowResult.Finished;
+        Advertisement.result = ShowResult.Failed;
         try
         {
-            int shown = Advertisement.shown;
             h.Run("click -580 -225");
             Play.Press(h, "Watch");
-            Assert.Equal(shown + 1, Advertisement.shown);
         }
-        finally { Advertisement.result = ShowResult.Failed; }
+        finally { Advertisement.result = ShowResult.Finished; }
+        Assert.Equal(0, h.Game.S.secondtimer);
+        Assert.Contains("sprite iconmore", h.Look());
+        int shown = Advertisement.shown;
+        h.Run("click -580 -225");
+        Play.Press(h, "Watch");
+        Assert.Equal(shown + 1, Advertisement.shown);
         Assert.Equal(3 * 60 * 60, h.Game.S.secondtimer);
         h.Run("wait 1");
         string look = h.Look();

@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements), the Android ad service (not available here): Show
-// counts the ad in `shown` and reports `result` to the callback: Failed (not watched) unless a test sets it.
+// counts the ad in `shown` and reports `result` to the callback: Finished (watched), or what a test sets.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static int shown;
-        internal static ShowResult result = ShowResult.Failed;
+        internal static ShowResult result = ShowResult.Finished;
 
         public static void Show(string zoneId = null, ShowOptions options = null)
         {
