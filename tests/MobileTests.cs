@@ -91,11 +91,28 @@ public class MobileTests
         Host h = Play.Start(RuntimePlatform.Android);
         h.Run("key Escape");
         Assert.Equal("quit", h.Game.extracon);
+        Assert.Contains("label \"Your game will be saved before you go.\"", h.Look());
         double hp = h.Game.S.nexushp;
         h.Run("wait 2");
         Assert.Equal(hp, h.Game.S.nexushp);
         h.Run("key Escape");
         Assert.Equal("", h.Game.extracon);
+    }
+
+    [Fact]
+    public void RateOpensTheMarketOrTheStoreAndTheTrialStays()
+    {
+        Host h = Play.Start(RuntimePlatform.Android);
+        Play.Press(h, "System");
+        Play.Press(h, "Rate");
+        Assert.Contains("market://details?id=com.calteren.BrazenClicker", Application.openedURLs);
+        h = Play.Start(RuntimePlatform.WP8Player);
+        wpvalues.opened.Clear();
+        Play.Press(h, "System");
+        Play.Press(h, "Rate");
+        Play.Press(h, "Buy");
+        Assert.Equal(new[] { "rate", "buy" }, wpvalues.opened);
+        Assert.True(wpvalues.istrialmode);
     }
 
     // save.cs: while secondtimer is above 0, DPS, experience and gemstones are x1.5; TickE counts it down each second.
