@@ -789,12 +789,128 @@ public partial class maingame : MonoBehaviour
 	}
 	void rewardcycle ()
 	{
+		if (rcycletimer > 0){
+			rcycletimer--;
+			return;
+		}
+		if (popupbackercon.isvisible){
+			if (rewardmd && Input.GetMouseButton(0)){
+				rewardmd = false;
+				mousedown = false;
+				popupbackercon.ClearPopUp();
+			}
+			if (popupbackercon.haspopup){
+				return;
+			}
+			popupbackercon.HideAll();
+			rcycletimer = 10;
+			return;
+		}
+		if (rstoadd.Count == 0){
+			return;
+		}
+		int id = rstoadd[0];
+		rstoadd.RemoveAt(0);
+		string title = string.Empty;
+		string text = string.Empty;
+		Color co = Color.white;
+		if (id >= 0){
+			title = allac[id].title;
+			text = allac[id].GetText;
+			co = allac[id].textco;
+		}else if (id == -25){
+			title = "While you were away";
+			text = "Your Nexus gathered " + values.pn(gfromsave, false) + "@ and gained " + levelfromsaveload + " levels.";
+		}else if (id >= -4){
+			title = "Found Essence of " + new string[]{"Wisdom", "Strength", "Serenity", "Ages"}[-id - 1] + "!";
+			text = "It now orbits your Nexus.";
+			co = fakeblue;
+		}else if (chestitemtext.Count > 0){
+			if (id == -66){
+				title = "Very Rare Item!";
+				co = Color.yellow;
+			}
+			text = chestitemtext[0];
+			chestitemtext.RemoveAt(0);
+		}
+		if (title == string.Empty){
+			popupbackercon.AddPop(text, "fonto", co, 0, -200, 9999, 0.27f);
+		}else{
+			popupbackercon.AddPop(title, "fonto", orange, 0, -182, 9999, 0.35f);
+			popupbackercon.AddPop(text, "fonto", co, 0, -220, 9999, 0.27f);
+		}
+		popupbackercon.ToFront();
+		popupbackercon.ShowAll();
 	}
 	void openrewards ()
 	{
+		extracon = "reward";
+		rscroll = 0;
+		misccon.ClearAll();
+		topcon.HideAll();
+		skillbar.HideAll();
+		discon.HideAll();
+		HpCon.HideAll();
+		misccon = new FCon(true);
+		
+		misccon.AddMove("white",  0,0, "bg",1,.9f, 1300f, 760f);
+		misccon.AddMoveC(Color.black);
+		
+		misccon.AddMove("Rewards (" + S.aceared.Count + " / " + allac.Count + ")", "fonto", orange, 0, 325, "title", 0.5f);
+		for (int i = 0; i < allac.Count; i++)
+		{
+			bool got = S.aceared.Contains(i);
+			int x = (i / 11) * 1280;
+			int y = 255 - (i % 11) * 50;
+			misccon.AddMove(allac[i].title, "fonto", got ? Color.yellow : Color.gray, x - 600, y, "rt" + i, 0.3f, FLabelAlignment.Left);
+			misccon.AddMove(allac[i].text, "fonto", got ? Color.white : Color.gray, x - 230, y + 11, "rx" + i, 0.25f, FLabelAlignment.Left);
+			misccon.AddMove(allac[i].GetText, "fonto", got ? allac[i].textco : Color.gray, x - 230, y - 13, "rb" + i, 0.25f, FLabelAlignment.Left);
+		}
+		misccon.AddMove("Page 1 / 6", "fonto", Color.white, 0, -315, "page", 0.3f);
+		misccon.AddMove("Click to turn the page", "fonto", Color.gray, 0, -345, "hint", 0.25f);
+		
+		misccon.AddBut("iconx","iconx", -220, -320, -1, "item", true, 0.5f);
+		misccon.AddButText(true, "Items", "fonto", Color.yellow, FLabelAlignment.Center);
+		misccon.AddBut("iconx","iconx", 220, -320, -1, "back", true, 0.5f);
+		misccon.AddButText(true, "Back", "fonto", Color.yellow, FLabelAlignment.Center);
 	}
 	void openrewardsitem ()
 	{
+		extracon = "rewarditems";
+		misccon.ClearAll();
+		misccon = new FCon(true);
+		
+		misccon.AddMove("white",  0,0, "bg",1,.9f, 1300f, 760f);
+		misccon.AddMoveC(Color.black);
+		
+		misccon.AddMove("Nexus Items", "fonto", orange, 0, 325, "title", 0.5f);
+		misccon.AddMove("Items", "fonto", Color.yellow, -600, 250, "h0", 0.35f, FLabelAlignment.Left);
+		misccon.AddMove("Essences", "fonto", Color.yellow, -180, 250, "h1", 0.35f, FLabelAlignment.Left);
+		misccon.AddMove("Very Rare Items (" + S.veryrarefound + " / 9)", "fonto", Color.yellow, 220, 250, "h2", 0.35f, FLabelAlignment.Left);
+		int[] ids = {1, 2, 3, 15, 11, 21, 31};
+		string[] names = {"Charged Bolt", "Nether Essence", "Magic Patch", "Shiny Award", "Shining Orb", "Glimmering Beacon", "Otherwordly Lenses"};
+		for (int i = 0; i < ids.Length; i++)
+		{
+			int n = S.nexushelditems.FindAll(x => x == ids[i]).Count;
+			misccon.AddMove(names[i] + " x" + n, "fonto", n > 0 ? Color.white : Color.gray, -600, 200 - i * 40, "n" + i, 0.28f, FLabelAlignment.Left);
+		}
+		names = new string[]{"Wisdom", "Strength", "Serenity", "Ages"};
+		for (int i = 0; i < names.Length; i++)
+		{
+			int n = S.deepbonus.FindAll(x => x == i).Count;
+			misccon.AddMove("Essence of " + names[i] + " x" + n, "fonto", n > 0 ? fakeblue : Color.gray, -180, 200 - i * 40, "e" + i, 0.28f, FLabelAlignment.Left);
+		}
+		names = new string[]{"Rare Juice", "Rare Gold Badge", "Rare Ice-9", "Rare Strong Gel", "Rare Warp Wire", "Rare Crate", "Rare Vial", "Rare Silver Badge", "Rare Elixir"};
+		for (int i = 0; i < names.Length; i++)
+		{
+			bool got = S.nexushelditems.Contains(1000 + i);
+			misccon.AddMove(got ? names[i] : "???", "fonto", got ? Color.yellow : Color.gray, 220, 200 - i * 40, "v" + i, 0.28f, FLabelAlignment.Left);
+		}
+		
+		misccon.AddBut("iconx","iconx", -220, -320, -1, "reward", true, 0.5f);
+		misccon.AddButText(true, "Rewards", "fonto", Color.yellow, FLabelAlignment.Center);
+		misccon.AddBut("iconx","iconx", 220, -320, -1, "back", true, 0.5f);
+		misccon.AddButText(true, "Back", "fonto", Color.yellow, FLabelAlignment.Center);
 	}
 	public void AddReward (int id, bool tofront = false)
 	{
