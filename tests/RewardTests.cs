@@ -45,6 +45,11 @@ public class RewardTests
         h.Run("click 350 0");
         h.Run("wait 2");
         Assert.Equal(9, h.Game.S.curlevel);
+        // The Dispersion help (level 5 and up) comes first; the reward waits until it is closed.
+        Assert.True(Shown(h, "Dispersion"));
+        Assert.False(Shown(h, "Getting Somewhere"));
+        h.Run("click 0 -150");
+        h.Run("wait 0.5");
         Assert.True(Shown(h, "Getting Somewhere"), h.Look());
         Assert.True(Shown(h, "DPS increased by 5%."));
         Assert.Contains("sprite clickwarning", h.Look());

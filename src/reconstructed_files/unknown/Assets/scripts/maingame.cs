@@ -806,7 +806,7 @@ public partial class maingame : MonoBehaviour
 			rcycletimer = 10;
 			return;
 		}
-		if (rstoadd.Count == 0){
+		if (rstoadd.Count == 0 || helpcon.isvisible){
 			return;
 		}
 		int id = rstoadd[0];
