@@ -76,10 +76,12 @@ public class RewardTests
         Assert.False(Shown(h, "Basic Clicker"));
         Assert.True(Shown(h, "Intermediate Clicker"));
         Assert.True(Shown(h, "DPS increased by 15%."));
-        h.Run("click 0 -200");
+        // The click that dismisses a popup still reaches what is under it.
+        Play.Press(h, "Nexus Upgrades");
         h.Run("wait 0.5");
         Assert.False(Shown(h, "Intermediate Clicker"));
         Assert.DoesNotContain("clickwarning", h.Look());
+        Assert.True(Shown(h, "Click Power"));
     }
 
     [Fact]

@@ -796,7 +796,6 @@ public partial class maingame : MonoBehaviour
 		if (popupbackercon.isvisible){
 			if (rewardmd && Input.GetMouseButton(0)){
 				rewardmd = false;
-				mousedown = false;
 				popupbackercon.ClearPopUp();
 			}
 			if (popupbackercon.haspopup){
