@@ -172,11 +172,16 @@ public class RewardTests
         Message(h, "Found Rare Crate! Item drop rate +10%", -66);
         h.Game.AddReward(-25, true);
         string[] seen = { "While you were away", "Found Magic Mitten! +5 Attack!", "Ellen took the Magic Mitten.", "Found Essence of Wisdom!", "Very Rare Item!" };
-        foreach (string s in seen)
+        h.Run("wait 0.5");
+        for (int i = 0; i < seen.Length; i++)
         {
-            h.Run("wait 0.5");
-            Assert.True(Shown(h, s), s + "\n" + h.Look());
-            h.Run("click 0 -200");
+            Assert.True(Shown(h, seen[i]), seen[i] + "\n" + h.Look());
+            // the next one takes the place at once: the backdrop that ChestOpen waits on never drops in between
+            Input.SetMouseButton(0, true);
+            h.Step();
+            Assert.Equal(i < seen.Length - 1, h.Game.popupbackercon.isvisible);
+            Input.SetMouseButton(0, false);
+            h.Step();
         }
         h.Run("wait 0.5");
         Assert.DoesNotContain("clickwarning", h.Look());
@@ -200,11 +205,5 @@ public class RewardTests
         Assert.False(Shown(h, "Found Essence of Strength!"));
         h.Step(2);
         Assert.True(Shown(h, "Found Essence of Strength!"));
-        h.Game.AddReward(-3, false);
-        h.Run("click 0 -200");
-        h.Step(5);
-        Assert.False(Shown(h, "Found Essence of Serenity!"));
-        h.Step(10);
-        Assert.True(Shown(h, "Found Essence of Serenity!"));
     }
 }

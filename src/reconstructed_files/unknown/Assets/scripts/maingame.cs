@@ -793,18 +793,13 @@ public partial class maingame : MonoBehaviour
 			rcycletimer--;
 			return;
 		}
-		if (popupbackercon.isvisible){
-			if (rewardmd && Input.GetMouseButton(0)){
-				rewardmd = false;
-				popupbackercon.ClearPopUp();
-			}
-			if (popupbackercon.haspopup){
-				return;
-			}
-			popupbackercon.HideAll();
-			rcycletimer = 10;
+		if (popupbackercon.isvisible && rewardmd && Input.GetMouseButton(0)){
+			rewardmd = false;
+			popupbackercon.ClearPopUp();
+		}else if (popupbackercon.haspopup){
 			return;
 		}
+		popupbackercon.HideAll();
 		if (rstoadd.Count == 0 || helpcon.isvisible){
 			return;
 		}
