@@ -106,9 +106,16 @@ public class ChestTests
         Assert.Contains("loot ", h.Look());
         Assert.Equal(n - 1, h.Game.S.wtodrop.Count);
         h.Run("wait 1.5");
+        Assert.Contains("chest chest1", h.Look());
+        Assert.Contains("label \"Found ", h.Look());
+        h.Run("click 0 -200");
+        h.Run("click 0 -200");
+        h.Run("wait 1.5");
         Assert.Contains("chest chest0 warning", h.Look());
         h.Run("click 0 125");
         Assert.Contains("loot lightning", h.Look());
+        h.Run("wait 1.5");
+        h.Run("click 0 -200");
         h.Run("wait 1.5");
         Assert.DoesNotContain("chest ", h.Look());
         Assert.Empty(h.Game.S.wtodrop);

@@ -196,7 +196,7 @@ public class SaveTests
         h = new Host(RuntimePlatform.LinuxPlayer, prefs, 1);
         Assert.True((double)Field(h, "gfromsave") > 1);
         Assert.True(h.Game.S.resource0 > 12345);
-        Assert.Equal(-25, ((List<int>)Field(h, "rstoadd"))[0]);
+        Assert.Contains("\"While you were away", h.Look());
         Assert.Empty(Engine.exceptions);
     }
 }
