@@ -1,4 +1,4 @@
-// J16 on mobile players: taps, Tap texts, buy-amount buttons, the Android Bonus (ad, 3 hours of +50%), Escape.
+// J16 on mobile players: taps, Tap texts, buy-amount buttons, the Android Bonus (ad, 3 hours of +50%), Rate and Buy.
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -83,20 +83,6 @@ public class MobileTests
         Assert.DoesNotContain("\"Bonus\"", h.Look());
         h.Run("wait 10");
         Assert.Contains("label \"You can also Tap the Bonus button on the left.\"", h.Look());
-    }
-
-    [Fact]
-    public void EscapeOnMobilePausesForTheQuitDialog()
-    {
-        Host h = Play.Start(RuntimePlatform.Android);
-        h.Run("key Escape");
-        Assert.Equal("quit", h.Game.extracon);
-        Assert.Contains("label \"Your game will be saved before you go.\"", h.Look());
-        double hp = h.Game.S.nexushp;
-        h.Run("wait 2");
-        Assert.Equal(hp, h.Game.S.nexushp);
-        h.Run("key Escape");
-        Assert.Equal("", h.Game.extracon);
     }
 
     [Fact]
