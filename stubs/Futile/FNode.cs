@@ -11,30 +11,12 @@ public class FNode
     public bool isVisible = true;
     internal FContainer _container;
 
-    public FContainer container { get { return _container; } }
     public float scale { get { return scaleX; } set { scaleX = value; scaleY = value; } }
 
     public void SetPosition(Vector2 p) { x = p.x; y = p.y; }
-    public void SetPosition(float newX, float newY) { x = newX; y = newY; }
 
     public void MoveToFront() { if (_container != null) _container.MoveChild(this, true); }
     public void MoveToBack() { if (_container != null) _container.MoveChild(this, false); }
-
-    // Visible only if this node and every parent up to a stage are visible.
-    public bool isVisibleInTree
-    {
-        get
-        {
-            FNode n = this;
-            while (n != null) { if (!n.isVisible) return false; if (n is FStage) return true; n = n._container; }
-            return false;
-        }
-    }
-
-    public float concatenatedAlpha
-    {
-        get { float a = 1f; for (FNode n = this; n != null; n = n._container) a *= n.alpha; return a; }
-    }
 
     // The node's own bounds in its local space (zero for a container).
     public virtual Rect localBounds { get { return new Rect(0, 0, 0, 0); } }

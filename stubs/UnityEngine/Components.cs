@@ -1,25 +1,13 @@
-// Stand-in for UnityEngine (Unity cannot be had here): assets (Texture2D, Sprite, Shader, Material, TextAsset, AudioClip)
+// Stand-in for UnityEngine (Unity cannot be had here): assets (Sprite, Shader, Material, TextAsset, AudioClip)
 // and components (renderers, audio, physics that only records or moves, Camera, Canvas, ParticleSystem),
 // with Physics.Raycast against box colliders. Nothing is drawn or heard.
 using System;
 
 namespace UnityEngine
 {
-    public class Texture2D : Object
-    {
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public Sprite(string name) { this.name = name; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite("") { texture = texture, rect = rect, pivot = pivot };
     }
 
     public class Shader : Object
@@ -38,7 +26,6 @@ namespace UnityEngine
     {
         public string text { get; }
         public TextAsset(string name, string text) { this.name = name; this.text = text; }
-        public override string ToString() => text;
     }
 
     public class AudioClip : Object
@@ -53,14 +40,12 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class ParticleSystem : Component
@@ -75,8 +60,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute, loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot;
         public int oneShots;
@@ -89,16 +72,13 @@ namespace UnityEngine
     // Does not simulate: forces are only summed up.
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
-        public float mass = 1f;
+        public bool isKinematic;
         public Vector3 velocity, force;
-        bool sleeping;
 
-        public void AddForce(Vector3 f) { force += f; sleeping = false; }
+        public void AddForce(Vector3 f) { force += f; }
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-        public void Sleep() { sleeping = true; velocity = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
+        public void Sleep() { velocity = Vector3.zero; }
+        public void WakeUp() { }
     }
 
     public class Collider : Component
@@ -122,7 +102,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -176,7 +155,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
     // Always orthographic in its maths; forward is the camera's +z.
     public class Camera : Behaviour
@@ -185,8 +164,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public float depth;
-        public Color backgroundColor = Color.black;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first enabled camera on an active GameObject tagged "MainCamera", in creation order.

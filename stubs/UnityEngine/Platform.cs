@@ -19,7 +19,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, LinuxPlayer, LinuxEditor,
-        IPhonePlayer, Android, WP8Player, WebGLPlayer, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM, PS4, XboxOne
+        IPhonePlayer, Android, WP8Player
     }
 
     public static class Application
@@ -59,11 +59,6 @@ namespace UnityEngine
         // Values are stored with a type letter in front: "s" string, "i" int.
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out string v) && v.StartsWith('s') ? v.Substring(1) : defaultValue;
         public static void SetString(string key, string value) => Data[key] = "s" + value;
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out string v) && v.StartsWith('i') && int.TryParse(v.Substring(1), out int i) ? i : defaultValue;
-        public static void SetInt(string key, int value) => Data[key] = "i" + value;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) => Data.Remove(key);
-        public static void DeleteAll() => Data.Clear();
 
         public static void Save()
         {
@@ -105,7 +100,6 @@ namespace UnityEngine
         static readonly bool on = Environment.GetEnvironmentVariable("BRAZEN_DEBUG") != null;
 
         public static void Log(object message) { if (on) Console.Error.WriteLine(message ?? "Null"); }
-        public static void LogWarning(object message) { if (on) Console.Error.WriteLine("Warning: " + (message ?? "Null")); }
         public static void LogError(object message) { if (on) Console.Error.WriteLine("Error: " + (message ?? "Null")); }
     }
 
@@ -132,7 +126,6 @@ namespace UnityEngine
         public GUIContent content = new GUIContent();
         bool selected;
 
-        public string text { get => content.text; set => content.text = value; }
         public void SelectAll() => selected = true;
         public void Copy() { if (selected) GUIUtility.systemCopyBuffer = content.text; }
     }

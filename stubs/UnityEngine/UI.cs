@@ -8,7 +8,6 @@ namespace UnityEngine.UI
         string _text = "";
 
         public string text { get => _text; set => _text = value ?? ""; }
-        public bool isFocused => focused == this;
         public void Select() => focused = this;
     }
 }
