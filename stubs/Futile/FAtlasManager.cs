@@ -27,46 +27,44 @@ public class FAtlasManager
     readonly Dictionary<string, FAtlasElement> _elements = new Dictionary<string, FAtlasElement>();
     readonly Dictionary<string, FFont> _fonts = new Dictionary<string, FFont>();
 
-    static string[] ReadLines(string path, string what)
+    // The lines of Resources/<path>.txt that are not blank or comments, split into words; each must have `words` of them.
+    static List<string[]> Entries(string path, string what, int words)
     {
         TextAsset t = Resources.Load<TextAsset>(path);
         if (t == null) throw new FutileException("Futile: couldn't find the " + what + " Resources/" + path + ".txt");
-        return t.text.Split('\n');
+        List<string[]> entries = new List<string[]>();
+        foreach (string line in t.text.Split('\n'))
+        {
+            string l = line.Trim();
+            if (l.Length == 0 || l.StartsWith("#")) continue;
+            string[] p = l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (p.Length != words) throw new FutileException("Futile: " + what + " " + path + ": '" + l + "' should have " + words + " words");
+            entries.Add(p);
+        }
+        return entries;
     }
 
-    static float Num(string s, string path, int line)
+    static float Num(string s, string path)
     {
         float f;
         if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-            throw new FutileException("Futile: bad number '" + s + "' in " + path + " line " + line);
+            throw new FutileException("Futile: bad number '" + s + "' in " + path);
         return f;
     }
 
     public void LoadAtlas(string path)
     {
-        string[] lines = ReadLines(path, "atlas");
-        for (int i = 0; i < lines.Length; i++)
-        {
-            string l = lines[i].Trim();
-            if (l.Length == 0 || l.StartsWith("#")) continue;
-            string[] p = l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (p.Length != 3) throw new FutileException("Futile: atlas " + path + " line " + (i + 1) + " is not 'name width height'");
-            _elements[p[0]] = new FAtlasElement(p[0], Num(p[1], path, i + 1), Num(p[2], path, i + 1));
-        }
+        foreach (string[] p in Entries(path, "atlas", 3))
+            _elements[p[0]] = new FAtlasElement(p[0], Num(p[1], path), Num(p[2], path));
     }
 
     public void LoadFont(string name, string elementName, string configPath, float offsetX, float offsetY)
     {
         FFont f = new FFont { name = name, element = GetElementWithName(elementName), offsetX = offsetX, offsetY = offsetY };
-        string[] lines = ReadLines(configPath, "font");
-        for (int i = 0; i < lines.Length; i++)
+        foreach (string[] p in Entries(configPath, "font", 2))
         {
-            string l = lines[i].Trim();
-            if (l.Length == 0 || l.StartsWith("#")) continue;
-            string[] p = l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (p.Length != 2) throw new FutileException("Futile: font " + configPath + " line " + (i + 1) + " is not 'key value'");
-            if (p[0] == "advance") f.advance = Num(p[1], configPath, i + 1);
-            else if (p[0] == "lineHeight") f.lineHeight = Num(p[1], configPath, i + 1);
+            if (p[0] == "advance") f.advance = Num(p[1], configPath);
+            else if (p[0] == "lineHeight") f.lineHeight = Num(p[1], configPath);
             else throw new FutileException("Futile: unknown key '" + p[0] + "' in font " + configPath);
         }
         _fonts[name] = f;
