@@ -519,6 +519,8 @@ public partial class maingame : MonoBehaviour {
 	void AddGold(){
 		goldscoopup=true;
 		goldscoophp=15;
+		goldic.StopAllCoroutines();
+		goldic.TurnOff();
 		goldic.TurnOn();
 		double cd=20*60;
 		for(int i=0;i<S.aceared.Count;i++){

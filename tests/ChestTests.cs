@@ -87,6 +87,13 @@ public class ChestTests
         Assert.NotNull(Reaper(h));
         Assert.InRange(S.goldrcd, 499, 500);
         Assert.True(S.gamechars[7].activecdremain > 0);
+        S.gamechars[7].activecdremain = 0;
+        h.Run("wait 1");
+        for (int i = 0; i < 15; i++) h.Run("click " + Reaper(h));
+        Play.Press(h, "Gold Touch");
+        h.Run("wait 7");
+        Assert.True(h.Game.goldscoopup);
+        Assert.NotNull(Reaper(h));
     }
 
     [Fact]
@@ -99,6 +106,7 @@ public class ChestTests
         Assert.Contains("chest chest0 warning", h.Look());
         Assert.Contains("label \"Items\"", h.Look());
         h.Run("click 0 -150");
+        h.Game.S.wtodrop[0] = 0;
         h.Game.S.wtodrop.Add(11);
         int n = h.Game.S.wtodrop.Count;
         h.Run("click 0 125");
@@ -107,7 +115,8 @@ public class ChestTests
         Assert.Equal(n - 1, h.Game.S.wtodrop.Count);
         h.Run("wait 1.5");
         Assert.Contains("chest chest1", h.Look());
-        Assert.Contains("label \"Found ", h.Look());
+        Assert.Contains("label \"Found Common Gear! +1 Attack!\"", h.Look());
+        Assert.Equal("(1 Attack)", h.Game.S.gamechars[0].DisplayGear);
         h.Run("click 0 -200");
         h.Run("click 0 -200");
         h.Run("wait 1.5");
@@ -238,7 +247,9 @@ public class ChestTests
         h.Run("click 0 125");
         h.Run("release LeftControl");
         Assert.Empty(S.wtodrop);
-        Assert.Equal(gear * 2 + 0.2, S.gamechars[0].gearlevel, 6);
+        Assert.Equal(gear * 2 + 1, S.gamechars[0].gearlevel, 6);
+        double[] tiers = Enumerable.Range(0, 11).Concat(Enumerable.Range(600, 6)).Select(values.GetItemDmg).ToArray();
+        Assert.All(tiers.Skip(1).Zip(tiers), t => Assert.True(t.First > t.Second && t.First % 1 == 0));
         Assert.Equal(new[] { 1002, 1, 2, 15, 11 }, S.nexushelditems);
         Assert.Equal(hp * 1.05, S.nexusmaxhp, 3);
         Assert.Equal(new[] { 0 }, S.deepbonus);

@@ -92,13 +92,26 @@ public class MobileTests
         Play.Press(h, "System");
         Play.Press(h, "Rate");
         Assert.Contains("market://details?id=com.calteren.BrazenClicker", Application.openedURLs);
-        h = Play.Start(RuntimePlatform.WP8Player);
+        Assert.DoesNotContain("\"Trial\"", h.Look());
+        h = Play.Start(RuntimePlatform.WP8Player, true);
         wpvalues.opened.Clear();
+        Assert.DoesNotContain("\"Trial\"", h.Look());
+        h.Run("click 0 -150");
+        Play.Press(h, "Buy");
+        Assert.DoesNotContain("\"Trial\"", h.Look());
         Play.Press(h, "System");
         Play.Press(h, "Rate");
         Play.Press(h, "Buy");
-        Assert.Equal(new[] { "rate", "buy" }, wpvalues.opened);
+        Assert.Equal(new[] { "buy", "rate", "buy" }, wpvalues.opened);
         Assert.True(wpvalues.istrialmode);
+        h.Run("click 400 190");
+        h.Game.S.curlevel = 4; h.Game.S.StoneLevelUp();
+        h.Run("click 0 -150");
+        h.Run("click -310 335"); h.Run("click 220 -150");
+        h.Run("click 0 -150");
+        Assert.Contains("label \"Trial\"", h.Look());
+        h.Run("key Escape");
+        Assert.DoesNotContain("\"Trial\"", h.Look());
     }
 
     // save.cs: while secondtimer is above 0, DPS, experience and gemstones are x1.5; TickE counts it down each second.

@@ -8,12 +8,14 @@ using Xunit;
 
 public static class Play
 {
-    // A new game (help popup closed unless keepHelp) on the given platform.
+    // A new game (help popup, and on WP8Player the trial popup, closed unless keepHelp) on the given platform.
     public static Host Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool keepHelp = false, string prefs = null)
     {
+        wpvalues.wptrialopenedthistime = false;
         Host h = new Host(platform, prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"), 1);
         Engine.exceptions.Clear();
         if (!keepHelp) h.Run("click 0 -150");
+        if (!keepHelp && platform == RuntimePlatform.WP8Player) h.Run("key Escape");
         return h;
     }
 

@@ -1,4 +1,4 @@
-// J1: a new game starts paused under the help popup, with the HUD and both HP bars.
+// J1: a new game (also on an empty prefs file) starts paused under the help popup, with the HUD and both HP bars.
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +7,7 @@ public class StartTests
     [Fact]
     public void NewGameShowsHelpPausedThenHud()
     {
-        Host h = Play.Start(keepHelp: true);
+        Host h = Play.Start(keepHelp: true, prefs: System.IO.Path.GetTempFileName());
         string look = h.Look();
         Assert.Contains("label \"Brazen Clicker\"", look);
         double hp = h.Game.S.nexushp;

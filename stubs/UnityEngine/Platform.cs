@@ -50,7 +50,7 @@ namespace UnityEngine
             get
             {
                 if (data == null)
-                    data = File.Exists(_path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_path)) ?? new Dictionary<string, string>()
+                    data = File.Exists(_path) && new FileInfo(_path).Length > 0 ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_path)) ?? new Dictionary<string, string>()
                                               : new Dictionary<string, string>();
                 return data;
             }

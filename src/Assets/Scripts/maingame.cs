@@ -78,6 +78,7 @@ public partial class maingame : MonoBehaviour
             }
             return;
         }
+        openwptrial();
         if (wptrialcon.isvisible)
         {
             if (wpvalues.istrialmode==false)

@@ -286,6 +286,28 @@ public partial class maingame : MonoBehaviour
         misccon.AddButText(true, "Quit", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
     }
 
+    void openwptrial()
+    {
+        if (Application.platform != RuntimePlatform.WP8Player || !wpvalues.istrialmode || wpvalues.wptrialopenedthistime)
+        {
+            return;
+        }
+        wpvalues.wptrialopenedthistime = true;
+        wptrialcon = new FCon(true);
+
+        wptrialcon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        wptrialcon.AddMoveC(Color.white);
+        wptrialcon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        wptrialcon.AddMoveC(Color.black);
+        wptrialcon.AddMove("Trial", "fonto", orange, 0, 160, "title", .65f, FLabelAlignment.Center);
+        wptrialcon.AddMove("This is the trial version of the game.", "fonto", Color.white, 0, 60, "line0", .35f, FLabelAlignment.Center);
+
+        wptrialcon.AddBut("iconx", "iconx", -320, -130, -1, "back", true, .5f);
+        wptrialcon.AddButText(true, "Back", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        wptrialcon.AddBut("iconx", "iconx", 320, -130, -1, "buy", true, .5f);
+        wptrialcon.AddButText(true, "Buy", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+    }
+
     void openhardel()
     {
         diecon = new FCon(true);

@@ -76,11 +76,11 @@ public class values
     {
         if (tier >= 0 && tier <= 10)
         {
-            return 0.2 * Math.Pow(2, tier);
+            return Math.Pow(2, tier);
         }
         if (tier >= 600 && tier <= 605)
         {
-            return 500 * Math.Pow(2, tier - 600);
+            return Math.Pow(2, tier - 589);
         }
         return 0;
     }
