@@ -47,10 +47,10 @@ public class Host
     {
         string line = (commandLine ?? "").Trim();
         int sp = line.IndexOf(' ');
-        string cmd = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+        string cmd = (sp < 0 ? line : line.Substring(0, sp)).ToLowerInvariant(), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
         string[] a = rest.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         float x, y;
-        switch (cmd.ToLowerInvariant())
+        switch (cmd)
         {
             case "": return "";
             case "look": return Look();

@@ -82,7 +82,7 @@ public class MobileTests
         h.Run("wait 745");
         Assert.DoesNotContain("\"Bonus\"", h.Look());
         h.Run("wait 10");
-        Assert.Contains("label \"You can also Tap the Bonus button on the left.\"", h.Look());
+        Assert.Contains("label \"You can also tap the Bonus button on the left.\"", h.Look());
     }
 
     [Fact]

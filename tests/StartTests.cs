@@ -23,6 +23,8 @@ public class StartTests
         Assert.Matches("label \"\\w+ - [0-9.]+ HP\" at 325,-170", look);
         h.Run("wait 2");
         Assert.True(h.Game.S.nexushp < hp);
+        for (int i = 0; i < 2; i++)
+            Assert.Null(h.Game.GetCharText("nosheet"));
         Assert.Empty(Engine.exceptions);
     }
 

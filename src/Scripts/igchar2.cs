@@ -296,6 +296,7 @@ public class igchar2 : MonoBehaviour {
 
             if(mychartype == "ludendi")
             {
+                hitframe = -1;
                 while (curframe < 63) { yield return new WaitForEndOfFrame(); }
                 dohurt();
                

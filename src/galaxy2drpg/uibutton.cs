@@ -225,7 +225,7 @@ public class uibutton
         }
         else
         {
-            if (this.mytext.textRect.Contains(test3))
+            if (this.mytext.textRect.Contains(this.mytext.GetLocalMousePosition()))
             {
                 return true;
             }
@@ -317,9 +317,25 @@ public class uibutton
         }
 
         mtest = Input.GetMouseButton(0);
+        bitchvec = mysprite.GetLocalMousePosition();
+        if (hastext)
+        {
+            bitchvec2 = mytext.GetLocalMousePosition();
+        }
         if (!textonly)
         {
             if (mysprite.textureRect.Contains(bitchvec))
+            {
+                setmo();
+            }
+            else
+            {
+                clearmo();
+            }
+        }
+        else
+        {
+            if (mytext.textRect.Contains(bitchvec2))
             {
                 setmo();
             }
@@ -410,6 +426,10 @@ public class uibutton
             if (hastext)
             {
                 bitchvec2 = mytext.GlobalToLocal(touch1.position);
+            }
+            if (touch1.phase == TouchPhase.Ended || touch1.phase == TouchPhase.Canceled)
+            {
+                mreleased = true;
             }
             if (mysprite.textureRect.Contains(bitchvec) ||
                 hastext && this.mytext.textRect.Contains(bitchvec2))
@@ -530,7 +550,7 @@ public class uibutton
         {
             mysprite.color = Color.white;
         }
-        else
+        if (hastext)
         {
             mytext.color = textdefault;
         }
@@ -546,8 +566,8 @@ public class uibutton
         }
         if (hastext)
         {
-            mytext.x = cx;
-            mytext.y = cy;
+            mytext.x = cx + textoffx;
+            mytext.y = cy + textoffy;
         }
     }
 
@@ -563,8 +583,8 @@ public class uibutton
             }
             if (hastext)
             {
-                mytext.x = movetarget.x;
-                mytext.y = movetarget.y;
+                mytext.x = movetargettext.x;
+                mytext.y = movetargettext.y;
             }
         }
 

@@ -658,7 +658,8 @@ public partial class maingame : MonoBehaviour {
 		if(tt == null){
 			Debug.Log("no text: "+cname);
 		}
-		CharText.Add(tt);
+		else
+			CharText.Add(tt);
 		
 		return tt;
 		

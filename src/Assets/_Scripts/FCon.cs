@@ -773,7 +773,7 @@ public class FCon
     public void AddPopImg(string img, Color tcolor, int x, int y, int dur, float scale = 1f, bool startinvis_ = false, bool fadeout_ = false, float PopUpSpeed = 0f)
     {
         popimgc++;
-        popimg.Add(new Popupimg(ref mycon, img, tcolor, x, y, dur, scale * 2f, startinvis_, fadeout_));
+        popimg.Add(new Popupimg(ref mycon, img, tcolor, x, y, dur, scale * 2f, startinvis_, fadeout_, PopUpSpeed));
     }
     private List<Popuptext> poptext = new List<Popuptext>();
     private List<Popupimg> popimg = new List<Popupimg>();
@@ -792,7 +792,7 @@ public class FCon
         if (text_.Contains("Click"))
             text_ = text_.Replace("Click", "Tap");
         if (text_.Contains("click"))
-            text_ = text_.Replace("click", "Tap");
+            text_ = text_.Replace("click", "tap");
 
         if (text_.Contains("Mouse"))
             text_ = text_.Replace("Mouse", "Finger");
@@ -852,6 +852,8 @@ public class Popuptext
         upspeed = PopUpSpeed;
         if (startinvis)
             mysprite.mytext.alpha = 0;
+        else
+            tp = 1;
         if (slowentry_)
             mysprite.mytext.text = string.Empty;
     }
@@ -927,6 +929,8 @@ public class Popupimg
         upspeed = PopUpSpeed;
         if (startinvis)
             mysprite.mysprite.alpha = 0;
+        else
+            tp = 1;
     }
 
     public bool update()

@@ -250,7 +250,7 @@ public class ichar
             }
             if (internalname == "ludendi")
             {
-                return "All ability cooldowns reduced by " + (int)this.passiveperlevel * this.passivelevel + " seconds (min 5m).";
+                return "All ability cooldowns reduced by " + (int)(this.passiveperlevel * this.passivelevel) + " seconds (min 5m).";
             }
             if (internalname == "aliceh")
             {

@@ -312,7 +312,7 @@ public partial class maingame : MonoBehaviour
 		a.title = "Gemstone Connoisseur";
 		a.text = "Collect 50,000,000 Gemstones";
 		a.bonus = 0.1f;
-		a.Type = actype.dps;
+		a.Type = actype.gembonus;
 		allac.Add(a);
 		
 		a = new acment ("x","y",0,actype.dps);
