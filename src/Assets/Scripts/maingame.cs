@@ -1,1065 +1,1257 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+using System;
 using UnityEngine.UI;
-
+using System.Linq;
 
 public partial class maingame : MonoBehaviour
 {
-    private void Update()
+    //scene references, filled by the scene
+    public Canvas savefield;
+    public InputField saveenter;
+    public List<monster> monsters = new List<monster>();
+    public goldice goldic;
+    public Material goldmaterial;
+    public ParticleSystem goldparts;
+    public List<igchar2> shownchars = new List<igchar2>();
+    public cyrstalbob mainc;
+    public SpriteRenderer chestbody;
+    public SpriteRenderer chestshadow;
+    public SpriteRenderer chestwarning;
+    public List<Sprite> chestspr = new List<Sprite>();
+    public List<chestbounce> chestitems = new List<chestbounce>();
+    public List<cbounce> gemitems = new List<cbounce>();
+    public GameObject Basicsp;
+    public Material sptwo;
+    public AudioSource mainsound;
+    public List<AudioClip> othersounds = new List<AudioClip>();
+
+    //set by WorldSet from the scene's markers and maps
+    public Transform mstandpos;
+    public Transform goldstart;
+    public Transform goldend;
+    public Transform upres;
+    public List<Transform> herostandspot = new List<Transform>();
+    public List<land> alllands = new List<land>();
+
+    public save S;
+    List<ToAdd> incres = new List<ToAdd>();
+    public FCon discon, popupcon, popupcon2, HpCon, topcon, skillbar, misccon, misccon2, wptrialcon, helpcon, diecon, abmocon, popupbackercon;
+    public string extracon = string.Empty;
+    bool mousedown;
+    bool rewardmd;
+    bool helppaused;
+    bool gamegoing = true;
+    FTouchManager touchhandle;
+    int miscint;
+    int buyamount = 1;
+    int heroupsel = -1;
+    int herouplayerbuy;
+    public bool herupisdirty;
+    int buyherosel = -1;
+    double costof1, costof10, costof50, costof500, costof5000, costof25k, costof250k, costof500k, costof1m;
+    int rscroll;
+    public bool goldscoopup;
+    public int goldscoophp;
+    int cheststatus;
+    public int newmtimer;
+    public int activemonster;
+    int forcemonster = -1;
+    public int playerhpx = -325;
+    public List<usedskill> skillsup = new List<usedskill>();
+    public int barryguardtick = -1;
+    public int trevorspreestarted;
+    public double cerethspreebonus = 1;
+    public double allyspreebonus = 1;
+    public double trevorspree = 1;
+    int ammultiskill = 1;
+    public List<acment> allac = new List<acment>();
+    List<string> chestitemtext = new List<string>();
+    List<int> rstoadd = new List<int>();
+    double gfromsave;
+    int levelfromsaveload;
+    int rcycletimer;
+    List<TextAsset> CharText = new List<TextAsset>();
+    Dictionary<string, SpritePart> CharSprite = new Dictionary<string, SpritePart>();
+    public Color fakewhite = new Color(0.9f, 0.9f, 0.8f);
+    public Color orange = new Color(1f, 0.6f, 0.1f);
+    public Color topther = new Color(0.75f, 0.5f, 1f);
+    public Color fakeblue = new Color(0.4f, 0.6f, 1f);
+    const string PasswordHash = "br4z3nN3xus";
+    const string SaltKey = "cl1ck3rSalt";
+    const string VIKey = "@1B2c3D4e5F6g7H8";
+
+    IEnumerator TickE()
     {
-        if (incres.Count > 0)
+        while (gamegoing)
         {
-            for (int i = incres.Count - 1; i > -1; i--)
+            SkillTick();
+
+
+            if (!S.simmode)
             {
-                incres[i].timer--;
-                if (incres[i].timer <= 0)
+                if (!goldscoopup)
                 {
-                    switch (incres[i].rname)
+                    S.goldrcd -= 1;
+                    if (S.goldrcd <= 0)
                     {
-                        case "r0":
-                            S.resource0 += incres[i].count;
-                            discon.AddPop("+" + values.pn(incres[i].count) + "@", "fonto", Color.white, -200, 100, 60, 0.5f);
-                            break;
-                        case "r1":
-                            S.chargestone += incres[i].count;
-                            discon.AddPop("+" + values.pn(incres[i].count) + "$", "fonto", Color.white, -200, 100, 60, 0.5f);
-                            break;
-                    }
-                    incres.RemoveAt(i);
-                    UpdateDisplay();
-                    if (extracon == "stone")
-                    {
-                        openstonecon(true);
+                        AddGold();
                     }
                 }
             }
-        }
-        rewardcycle();
-
-        FTouch[] touchit = null;
-
-        if (Application.isMobilePlatform)
-        {
-            touchit = touchhandle.Update();
-            if (touchit.Length == 0)
+            if (S.golddouble > 0)
             {
-                mousedown = true;
-                rewardmd = true;
-                FutileAspect.ClearTouchDown();
-                if (Input.GetKeyDown(KeyCode.Escape) == false)
-                {
-                    return;
-                }
+                S.golddouble -= 1;
+            }
+            if (S.golddoubleexp > 0)
+            {
+                S.golddoubleexp -= 1;
+            }
+            if (S.secondtimer > 0)
+            {
+                S.secondtimer -= 1;
+            }
+            yield return new WaitForSeconds(1f);
+        }
+    }
+
+    IEnumerator DPSTick()
+    {
+        while (gamegoing)
+        {
+            DPSTickf(true, false);
+            yield return new WaitForSeconds(.05f);
+        }
+    }
+
+    void DPSTickf(bool anddisplay = true, bool playhurt = true)
+    {
+        if (helppaused)
+        {
+            return;
+        }
+        double tdps = S.AllDps(false);
+        if (anddisplay)
+        {
+            discon.SetMoveText("dps", values.pn(tdps, false) + " DPS", false);
+        }
+        tdps = tdps / 20;
+        if (values.mm.hasskill("ellen"))
+        {
+            tdps = tdps + tdps * 0.2f;
+        }
+        if (S.mhppercent < 0.2f)
+        {
+            tdps = tdps * (1d + S.heromult("sycamore") / 100d);
+        }
+        if (newmtimer <= 0)
+        {
+            HitEnemy(tdps, anddisplay, playhurt);
+            if (S.MHp > 1)
+            {
+                S.HitNexus();
             }
         }
         else
         {
-            if (Input.GetMouseButton(0) == false)
+            newmtimer -= 1;
+            if (newmtimer <= 0)
             {
-                mousedown = true;
-                rewardmd = true;
-                FutileAspect.ClearTouchDown();
+                AddEnemy(anddisplay);
+                if (S.mspecialtype == 1 && anddisplay)
+                {
+                    monsters[activemonster].TurnGold();
+                }
+                if (S.mspecialtype == 2 && anddisplay)
+                {
+                    monsters[activemonster].TurnBlue();
+                }
             }
         }
-
-
-        bool instanthit = false;
-
-        if (helpcon.isvisible)
+        S.HealNexus();
+        if (anddisplay)
         {
-            if (helpcon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
+            UpdateHP();
+        }
+    }
+
+    public void UpdateDisplay()
+    {
+        discon.SetMoveText("r0", "@" + values.pn(S.resource0, false), false);
+        if (S.chargestone > 0 || S.r1earnedall > 0)
+        {
+            discon.SetMoveText("r1", "$" + values.pn(S.chargestone, false) + S.chargedisplay, true);
+        }
+        else
+        {
+            discon.HideM("r1");
+        }
+        discon.SetMoveText("level", "Nexus Level " + S.curlevel + " - " + ((int)(S.stonecurexp / S.stonemaxexp * 100)).ToString() + "%", false);
+    }
+
+    IEnumerator SaveTick()
+    {
+        while (gamegoing)
+        {
+            yield return new WaitForSeconds(30);
+            if (!Application.isEditor)
             {
-                helpcon.HideAll();
-                helpcon.ClearAll();
-                mousedown = false;
-                helppaused = false;
-                return;
+                savegame(false);
             }
+            popupcon.AddPop("Game Saved", "fonto", Color.cyan, 0, -300, 60, 0.5f, false);
+        }
+    }
+
+    void savegame(bool andbackup)
+    {
+
+        string fin = CreateSaveString();
+        fin = Encrypt(fin);
+        if (andbackup)
+        {
+            TextEditor te = new TextEditor();
+            te.content = new GUIContent(fin);
+            te.SelectAll();
+            te.Copy();
+        }
+        PlayerPrefs.SetString("save", fin);
+        PlayerPrefs.Save();
+    }
+
+    void makemmcon()
+    {
+        misccon = new FCon(true);
+        topcon.HideAll();
+        HpCon.HideAll();
+        skillbar.HideAll();
+        discon.HideAll();
+
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 480);
+        misccon.AddMoveC(Color.white);
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 460);
+        misccon.AddMoveC(Color.black);
+        misccon.AddMove("System", "fonto", orange, 0, 190, "title", .65f, FLabelAlignment.Center);
+        misccon.AddBut("iconx", "iconx", 400, 190, -1, "back", true, .25f);
+
+        misccon.AddBut("button", "button", -150, 110, -1, "save", true, .5f);
+        misccon.AddButText(false, "Save", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", 150, 110, -1, "load", true, .5f);
+        misccon.AddButText(false, "Load", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", -150, 30, -1, "music", true, .5f);
+        misccon.AddButText(false, "Music", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", 150, 30, -1, "sound", true, .5f);
+        misccon.AddButText(false, "Sound", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        misccon.AddBut("button", "button", -150, -50, -1, "delete", true, .5f);
+        misccon.AddButText(false, "Delete Save", "fonto", Color.red, FLabelAlignment.Center, 0, 3, .3f);
+        if (Application.isEditor || Application.isMobilePlatform)
+        {
+            misccon.AddBut("button", "button", 150, -50, -1, "quit", true, .5f);
+            misccon.AddButText(false, "Quit", "fonto", Color.white, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
+        {
+            misccon.AddBut("button", "button", -150, -130, -1, "rate", true, .5f);
+            misccon.AddButText(false, "Rate", "fonto", Color.yellow, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        if (Application.platform == RuntimePlatform.WP8Player)
+        {
+            misccon.AddBut("button", "button", 150, -130, -1, "buy", true, .5f);
+            misccon.AddButText(false, "Buy", "fonto", Color.yellow, FLabelAlignment.Center, 0, 3, .3f);
+        }
+        setmusic();
+        setsounds();
+        misccon.ShowAll();
+    }
+
+    void openquitcon()
+    {
+        misccon = new FCon(true);
+        extracon = "quit";
+        topcon.HideAll();
+        HpCon.HideAll();
+        skillbar.HideAll();
+        discon.HideAll();
+
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        misccon.AddMoveC(Color.white);
+        misccon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        misccon.AddMoveC(Color.black);
+        misccon.AddMove("Quit", "fonto", orange, 0, 160, "title", .65f, FLabelAlignment.Center);
+        misccon.AddMove("Your game will be saved before you go.", "fonto", Color.white, 0, 60, "line0", .35f, FLabelAlignment.Center);
+
+        misccon.AddBut("iconx", "iconx", -320, -130, -1, "back", true, .5f);
+        misccon.AddButText(true, "Cancel", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        misccon.AddBut("iconx", "iconx", 320, -130, -1, "quit", true, .5f);
+        misccon.AddButText(true, "Quit", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+    }
+
+    void openwptrial()
+    {
+        if (Application.platform != RuntimePlatform.WP8Player || !wpvalues.istrialmode || wpvalues.wptrialopenedthistime)
+        {
             return;
         }
-        openwptrial();
-        if (wptrialcon.isvisible)
+        wpvalues.wptrialopenedthistime = true;
+        wptrialcon = new FCon(true);
+
+        wptrialcon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        wptrialcon.AddMoveC(Color.white);
+        wptrialcon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        wptrialcon.AddMoveC(Color.black);
+        wptrialcon.AddMove("Trial", "fonto", orange, 0, 160, "title", .65f, FLabelAlignment.Center);
+        wptrialcon.AddMove("This is the trial version of the game.", "fonto", Color.white, 0, 60, "line0", .35f, FLabelAlignment.Center);
+
+        wptrialcon.AddBut("iconx", "iconx", -320, -130, -1, "back", true, .5f);
+        wptrialcon.AddButText(true, "Back", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        wptrialcon.AddBut("iconx", "iconx", 320, -130, -1, "buy", true, .5f);
+        wptrialcon.AddButText(true, "Buy", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+    }
+
+    void openhardel()
+    {
+        diecon = new FCon(true);
+
+        diecon.AddMove("white", 0, 0, "bg0", 0, 1, 900, 400);
+        diecon.AddMoveC(Color.white);
+        diecon.AddMove("white", 0, 0, "bg0", 0, 1, 880, 380);
+        diecon.AddMoveC(Color.black);
+        diecon.AddMove("Delete Save", "fonto", Color.red, 0, 160, "title", .65f, FLabelAlignment.Center);
+        diecon.AddMove("Delete your save and start a new game?", "fonto", Color.white, 0, 60, "line0", .4f, FLabelAlignment.Center);
+        diecon.AddMove("This cannot be undone.", "fonto", Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
+
+        diecon.AddBut("iconx", "iconx", -320, -130, -1, "no", true, .5f);
+        diecon.AddButText(true, "No", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+        diecon.AddBut("iconx", "iconx", 320, -130, -1, "yes", true, .5f);
+        diecon.AddButText(true, "Yes", "font", Color.yellow, FLabelAlignment.Center, 0, 0);
+    }
+
+    void setmusic()
+    {
+        if (S.musicon)
         {
-            if (wpvalues.istrialmode==false)
+            misccon.SetButtonText("music", "Music: On");
+            if (!mainsound.isPlaying)
             {
-                wptrialcon.ClearAll();
-                wptrialcon.HideAll();
+                mainsound.Play();
             }
+        }
+        else
+        {
+            misccon.SetButtonText("music", "Music: Off");
+            mainsound.Stop();
+        }
+    }
 
-            if (wptrialcon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                wptrialcon.HideAll();
-                wptrialcon.ClearAll();
-                mousedown = false;
-            }
+    void setsounds()
+    {
+        if (S.soundon)
+        {
+            misccon.SetButtonText("sound", "Sound: On");
+        }
+        else
+        {
+            misccon.SetButtonText("sound", "Sound: Off");
+        }
+    }
 
-            if (wptrialcon.GetButton("buy", out instanthit, touchit))
-            {
-                wptrialcon.HideAll();
-                wptrialcon.ClearAll();
-                mousedown = false;
-                wpvalues.OpenStoreBuy();
-            }
+    void OnApplicationQuit()
+    {
+        if (Application.isEditor)
+        {
             return;
         }
-        if (extracon == "more")
-        {
-            if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                extracon = string.Empty;
-                misccon.HideAll();
-                misccon.ClearAll();
-                mousedown = false;
-                return;
-            }
+        savegame(false);
+    }
+        
 
-            if (misccon.GetButton("watch",out instanthit,touchit))
+
+    public void AddEnemy(bool anddisplay = true)
+    {
+        S.NewMonsterHp();
+        if (!S.simmode)
+        {
+            int tm;
+            do
             {
-                
-                extracon = string.Empty;
-                misccon.HideAll();
-                misccon.ClearAll();
-                mousedown = false;
-                WatchVideo();
-                return;
+                tm = UnityEngine.Random.Range(0, monsters.Count);
+            }
+            while (tm == activemonster);
+            activemonster = tm;
+            if (forcemonster > -1)
+            {
+                activemonster = forcemonster;
+            }
+            monsters[activemonster].transform.parent.gameObject.SetActive(true);
+            monsters[activemonster].TurnOn(mstandpos.position);
+            UpdateHP();
+            if (S.mspecialtype == 1 && anddisplay)
+            {
+                goldmaterial.color = Color.white;
+                goldparts.transform.position = monsters[activemonster].advspriteparts[0].transform.position;
+                goldparts.Emit(100);
+            }
+            if (S.mspecialtype == 2 && anddisplay)
+            {
+                goldmaterial.color = Color.blue;
+                goldparts.transform.position = monsters[activemonster].advspriteparts[0].transform.position;
+                goldparts.Emit(100);
             }
         }
-        if (savefield.enabled)
+    }
+
+    public void HitEnemy(double dmg, bool anddisplay = true, bool playhurt = true)
+    {
+        if (dmg < .01 || newmtimer > 0)
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
-            {
-                saveenter.text = string.Empty;
-                savefield.enabled = false;
-                HpCon.ShowAll();
-                topcon.ShowAll();
-                skillbar.ShowAll();
-                discon.ShowAll();
-                return;
-            }
-            if (Input.GetKeyDown(KeyCode.Return))
-            {
-                LoadFromString(saveenter.text);
-                saveenter.text = string.Empty;
-                savefield.enabled = false;
-                HpCon.ShowAll();
-                topcon.ShowAll();
-                skillbar.ShowAll();
-                discon.ShowAll();
-                return;
-            }
             return;
         }
-        if (Application.isEditor == true || Application.isMobilePlatform)
+        S.MHp -= dmg;
+        if (S.MHp < 1)
         {
-            if (extracon == string.Empty && Input.GetKeyDown(KeyCode.Escape))
+            bool gold = false;
+            if (S.mspecialtype == 1)
             {
-                helppaused = true;
-                openquitcon();
-                extracon = "quit";
-                return;
+                gold = true;
             }
-            if (extracon == "quit")
-            {
-                if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-                {
-                    helppaused = false;
-                    extracon = string.Empty;
-                    misccon.HideAll();
-                    misccon.ClearAll();
-                    mousedown = false;
-                    topcon.ShowAll();
-                    skillbar.ShowAll();
-                    HpCon.ShowAll();
-                    discon.ShowAll();
-                    return;
-                }
-                if (misccon.GetButton("quit",out instanthit,touchit))
-                {
-                    helppaused = false;
-                    extracon = string.Empty;
-                    misccon.HideAll();
-                    misccon.ClearAll();
-                    topcon.ShowAll();
-                    skillbar.ShowAll();
-                    HpCon.ShowAll();
-                    discon.ShowAll();
-                    savegame(false);
-                    mousedown = false;
-                    Application.Quit();
-                    return;
-                }
-                return;
-            }
-        }
-        if (extracon == "harddel")
-        {
-            if (diecon.GetButton("no",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                extracon = "menu";
-                diecon.ClearAll();
-                diecon.HideAll();
-                misccon.ShowAll();
-                Time.timeScale = 1;
-                return;
-            }
-            if (diecon.GetButton("yes",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                Time.timeScale = 1;
-                PlayerPrefs.SetString("save", "del");
-                PlayerPrefs.Save();
-                Application.LoadLevel(0);
-                return;
-            }
-            return;
-        }
-        if (extracon == "menu")
-        {
-            if (mousedown)
-            {
-                if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-                {
-                    extracon = string.Empty;
-                    misccon.HideAll();
-                    misccon.ClearAll();
-                    mousedown = false;
-                    topcon.ShowAll();
-                    HpCon.ShowAll();
-                    topcon.ShowAll();
-                    skillbar.ShowAll();
-                    discon.ShowAll();
-                }
-                if (misccon.GetButton("save",out instanthit,touchit))
-                {
-                    savegame(true);
+            double mg = S.AddMKill(false);
+            
+            newmtimer = 10;
 
-                    mousedown = false;
-                    misccon.AddPop("Save data copied to clipboard", "fonto", Color.cyan, 0, -300, 120, 0.5f);
-                    playsound(3);
-                }
-                if (misccon.GetButton("load",out instanthit,touchit))
-                {
-                    mousedown = false;
-                    topcon.isvisible = true;
-                    savefield.enabled = true;
-                    misccon.HideAll();
-                    misccon.ClearAll();
-                    extracon = string.Empty;
-                    saveenter.Select();
-                    return;
-                }
-                if (misccon.GetButton("music",out instanthit,touchit))
-                {
-                    mousedown = false;
-                    S.musicon = !S.musicon;
-                    setmusic();
-                }
-                if (misccon.GetButton("sound",out instanthit,touchit))
-                {
-                    mousedown = false;
-                    S.soundon = !S.soundon;
-                    setsounds();
-                }
-                if (misccon.GetButton("delete",out instanthit,touchit))
-                {
-                    misccon.HideAll();
-                    mousedown = false;
-                    openhardel();
-                    Time.timeScale = 0;
-                    extracon = "harddel";
-                    return;
-                }
-                if (misccon.GetButton("quit",out instanthit,touchit))
-                {
-                    misccon.ClearAll();
-                    openquitcon();
-                    return;
-                }
-                if (Application.isMobilePlatform)
-                {
-                    if (Application.platform == RuntimePlatform.WP8Player)
-                    {
-                        if (misccon.GetButton("rate",out instanthit,touchit))
-                        {
-                            mousedown = false;
-                            wpvalues.OpenStoreRate();
-                        }
-                        if (misccon.GetButton("buy",out instanthit,touchit))
-                        {
-                            mousedown = false;
-                            wpvalues.OpenStoreBuy();
-                        }
-                    }
-                    if (Application.platform == RuntimePlatform.Android)
-                    {
-                        if (misccon.GetButton("rate",out instanthit,touchit))
-                        {
-                            mousedown = false;
-                            Application.OpenURL("market://details?id=com.calteren.BrazenClicker");
-                        }
-                    }
-                }
-            }
-            return;
-        }
-        if (extracon == "dp")
-        {
-            if (misccon.GetButton("reset",out instanthit,touchit))
+            if (!S.simmode && anddisplay)
             {
-                UseDisperse();
-                extracon = string.Empty;
-                misccon.ClearAll();
-                misccon.HideAll();
-            }
-            if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                extracon = string.Empty;
-                misccon.ClearAll();
-                misccon.HideAll();
-            }
-            return;
-        }
-        if (skillbar.isvisible && S.activechars.Count > 0)
-        {
-            miscint = -1;
-            for (int i = 0; i < S.activechars.Count; i++)
-            {
-                if (Application.isMobilePlatform == false)
-                {
-                    if (skillbar.GenMo("ab" + i) == true)
-                    {
-                        miscint = i;
-                    }
-                }
-                if (S.gamechars[S.activechars[i]].activecdremain <= 0 && mousedown == true)
-                {
-
-                    if (skillbar.GetButton("ab" + i,out instanthit,touchit) || (Input.GetKeyDown(KeyCode.Alpha1) && i == 0) || (Input.GetKeyDown(KeyCode.Alpha2) && i == 1) || (Input.GetKeyDown(KeyCode.Alpha3) && i == 2) || (Input.GetKeyDown(KeyCode.Alpha4) && i == 3))
-                    {
-                        
-                        S.gamechars[S.activechars[i]].activecdremain = S.gamechars[S.activechars[i]].ActiveCdMax;
-                        useskill(S.gamechars[S.activechars[i]]);
-                        skillbar.TurnOffB("ab" + i);
-                    }
-                }
-            }
-
-            if (Application.isMobilePlatform == false)
-            {
-                if (miscint > -1)
-                {
-                    abmocon.SetMoveText("text", S.gamechars[S.activechars[miscint]].ActiveTextDur, false, false);
-                    abmocon.ShowAll();
-                }
-                else
-                {
-                    abmocon.HideAll();
-                }
-            }
-        }
-        if (topcon.isvisible && extracon == string.Empty && mousedown == true)
-        {
-            if (topcon.GetButton("crystal",out instanthit,touchit))
-            {
-                extracon = "stone";
-                makeugcon();
-                topcon.HideAll();
-                openstonecon(false);
-                skillbar.HideAll();
-                mousedown = false;
-            }
-            if (topcon.GetButton("hero",out instanthit,touchit))
-            {
-                extracon = "herobuy";
-                topcon.HideAll();
-                createrec();
-                OpenHero();
-                mousedown = false;
-            }
-            if (topcon.GetButton("heroup",out instanthit,touchit))
-            {
-                extracon = "heroupgrade";
-                topcon.HideAll();
-                ShowHeroUpgrades();
-                mousedown = false;
-            }
-            if (topcon.GetButton("party",out instanthit,touchit))
-            {
-                extracon = "party";
-                createparty();
-                topcon.HideAll();
-                openparty(-1);
-                mousedown = false;
-            }
-            if (topcon.GetButton("disperse",out instanthit,touchit))
-            {
-                OpenDisperse();
-                mousedown = false;
-            }
-            if (topcon.GetButton("reward",out instanthit,touchit))
-            {
-                extracon = "reward";
-                openrewards();
-                mousedown = false;
-            }
-            if (topcon.GetButton("system",out instanthit,touchit))
-            {
-                makemmcon();
-                extracon = "menu";
-                mousedown = false;
-            }
-            if (discon.GetButton("more",out instanthit,touchit))
-            {
-                openmorecon(true);
-                extracon = "more";
-                mousedown = false;
-            }
-        }
-        if (extracon == "stone" && mousedown == true)
-        {
-            if (misccon.GetButton("buyclick1",out instanthit,touchit))
-            {
-                S.UpgradeClick(buyamount);
-                openstonecon(false);
+                monsters[activemonster].Hurt(true);
+                monsters[activemonster].StartFade();
                 UpdateDisplay();
-                mousedown = false;
             }
-            if (misccon.GetButton("buyauto1",out instanthit,touchit))
+
+            if (anddisplay)
             {
-                S.UpgradeAuto(buyamount);
-                openstonecon(false);
+                double mgamt = mg;
+                if (mgamt > 5)
+                {
+                    mgamt = 5;
+                }
+                if (hasskill("brendon"))
+                {
+                    mgamt = mgamt * 2;
+                }
+                if (gold)
+                {
+                    mgamt = mgamt * 2;
+                }
+                AddPopupc("red", (int)mgamt, mstandpos.position);
+                incres.Add(new ToAdd("r0", (double)mg));
+
+            }
+            else
+            {
+                S.resource0 += mg;
+            }
+
+            if (extracon == "stone" && anddisplay)
+            {
+                openstonecon(true);
+            }
+
+            if (anddisplay)
+            {
                 UpdateDisplay();
-                mousedown = false;
             }
-            if (misccon.GetButton("buymax",out instanthit,touchit))
+            
+        }
+        else if (playhurt && anddisplay)
+        {
+            if (!S.simmode)
             {
-                while (S.resource0 >= S.AutoCost(1))
-                {
-                    S.UpgradeAuto(1);
-                }
-                openstonecon(false);
-                UpdateDisplay();
-                mousedown = false;
-            }
-            if (misccon.GetButton("setbuy1",out instanthit,touchit) || (buyamount >= 10 && !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.LeftControl) && !Application.isMobilePlatform && !Input.GetKey(KeyCode.RightShift) && !Input.GetKey(KeyCode.RightControl)))
-            {
-                misccon.ClearBTag("buy");
-                misccon.SelectBut("setbuy1");
-                misccon.SetButtonPicture("buyclick1", "buybut");
-                misccon.SetButtonPicture("buyauto1", "buybut");
-                buyamount = 1;
-                openstonecon(false);
-                mousedown = false;
-            }
-            if (misccon.GetButton("setbuy10",out instanthit,touchit) || Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift))
-            {
-                misccon.ClearBTag("buy");
-                misccon.SelectBut("setbuy10");
-                misccon.SetButtonPicture("buyclick1", "buy10x");
-                misccon.SetButtonPicture("buyauto1", "buy10x");
-                buyamount = 10;
-                openstonecon(false);
-                mousedown = false;
-            }
-            if (misccon.GetButton("setbuy50",out instanthit,touchit) || Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.RightControl))
-            {
-                misccon.ClearBTag("buy");
-                misccon.SelectBut("setbuy50");
-                misccon.SetButtonPicture("buyclick1", "buy50x");
-                misccon.SetButtonPicture("buyauto1", "buy50x");
-                buyamount = 50;
-                openstonecon(false);
-                mousedown = false;
-            }
-            if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                extracon = string.Empty;
-                misccon.ClearAll();
-                mousedown = false;
-                misccon.HideAll();
-                topcon.ShowAll();
-                skillbar.ShowAll();
+                monsters[activemonster].Hurt(true);
             }
         }
-        if (extracon == "herobuy" && mousedown == true)
+        if (anddisplay)
         {
-            var toexit = false;
-            if (misccon.GetButton("help",out instanthit,touchit))
-            {
-                addherokey();
-                misccon.HideB("help");
-                mousedown = false;
-            }
-            if (misccon.GetButton("buy",out instanthit,touchit))
-            {
-                S.BuyHero(buyherosel);
-                buyherosel = -1;
-                toexit = true;
-                mousedown = false;
-            }
-            if (misccon.GetButton("reroll",out instanthit,touchit))
-            {
-                S.heroreroll();
-                OpenHero();
-                mousedown = false;
-            }
-            for (int i = 0; i < S.herotobuy.Count; i++)
-            {
-                if (misccon.GetButton("h" + i,out instanthit,touchit))
-                {
-                    buyherosel = S.herotobuy[i];
-                    openheroinfo(S.gamechars[S.herotobuy[i]]);
-                    mousedown = false;
-                    misccon.ClearBTag("h");
-                    misccon.SelectBut("h" + i);
-                }
-            }
-            if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape) || toexit == true)
-            {
-                extracon = string.Empty;
-                misccon.HideAll();
-                misccon.ClearAll();
-                skillbar.ShowAll();
-                HpCon.ShowAll();
-                discon.ShowAll();
-                topcon.ShowAll();
-                mousedown = false;
-            }
-        }
-        if (extracon == "heroupgrade")
-        {
-            if (heroupsel > -1)
-            {
-                if (Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.RightControl))
-                {
-                    herouplayerbuy += 1;
-                    if (herouplayerbuy > 2)
-                    {
-                        herouplayerbuy = 0;
-                    }
-                    herupclick(heroupsel);
-                }
-                if (mousedown)
-                {
-                    if (misccon.GetButton("mrange",out instanthit,touchit))
-                    {
-                        herouplayerbuy += 1;
-                        if (herouplayerbuy > 2)
-                        {
-                            herouplayerbuy = 0;
-                        }
-                        herupclick(heroupsel);
-                        mousedown = false;
-                    }
-                }
-            }
-
-            if (mousedown)
-            {
-                if (misccon.GetButton("x",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-                {
-                    mousedown = false;
-                    extracon = string.Empty;
-                    misccon.ClearAll();
-                    misccon.HideAll();
-                    skillbar.ShowAll();
-                    discon.ShowAll();
-                    HpCon.ShowAll();
-                    topcon.ShowAll();
-                    heroupsel = -1;
-                }
-            }
-
-            if (mousedown)
-            {
-                for (int i = 0; i < S.gamechars.Count; i++)
-                {
-                    if (S.gamechars[i].isbought)
-                    {
-                        if (misccon.GenMo("charb" + i))
-                        {
-                            misccon.SelectBut("char" + i);
-                            if (S.gamechars[i].passivelevel < S.gamechars[i].maxpassivelevel)
-                            {
-                                misccon.setMcolor("cport" + i, Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("cport" + i, Color.gray);
-                            }
-                        }
-                        else
-                        {
-                            misccon.SelectBut("char" + i, false);
-                            if (S.gamechars[i].passivelevel < S.gamechars[i].maxpassivelevel)
-                            {
-                                misccon.setMcolor("cport" + i, Color.white);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("cport" + i, Color.gray);
-                            }
-                        }
-
-                        if (misccon.GetButton("charb" + i,out instanthit,touchit))
-                        {
-                            mousedown = false;
-                            herupclick(i);
-                        }
-                    }
-                }
-            }
-            if (heroupsel > -1)
-            {
-                if (S.gamechars[heroupsel].passivelevel < S.gamechars[heroupsel].maxpassivelevel)
-                {
-                    if (herupisdirty)
-                    {
-                        var temp = S.AllDps();
-                        var tlevel = S.gamechars[heroupsel].passivelevel;
-                        var tstone = S.chargestone;
-                        double tempp = S.AllDps();
-                        misccon.SetMoveText("dps", "DPS now: " + values.pn(tempp), true, false);
-                        if (herouplayerbuy == 0)
-                        {
-                            S.chargestone -= costof1;
-                            S.gamechars[heroupsel].passivelevel += 1;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 1: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps1", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps1", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof10;
-                            S.gamechars[heroupsel].passivelevel += 10;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 10: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps2", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps2", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof50;
-                            S.gamechars[heroupsel].passivelevel += 50;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 50: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps3", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps3", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                        }
-                        if (herouplayerbuy == 1)
-                        {
-                            S.chargestone -= costof500;
-                            S.gamechars[heroupsel].passivelevel += 500;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 500: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps1", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps1", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof5000;
-                            S.gamechars[heroupsel].passivelevel += 5000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 5000: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps2", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps2", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof25k;
-                            S.gamechars[heroupsel].passivelevel += 25000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 25k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps3", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps3", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                        }
-                        if (herouplayerbuy == 2)
-                        {
-                            S.chargestone -= costof250k;
-                            S.gamechars[heroupsel].passivelevel += 250000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 250k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps1", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps1", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof500k;
-                            S.gamechars[heroupsel].passivelevel += 500000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 500k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps2", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps2", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                            S.chargestone -= costof1m;
-                            S.gamechars[heroupsel].passivelevel += 1000000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 1m: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
-                            {
-                                misccon.setMcolor("dps3", Color.green);
-                            }
-                            else
-                            {
-                                misccon.setMcolor("dps3", Color.gray);
-                            }
-                            S.gamechars[heroupsel].passivelevel = tlevel;
-                            S.chargestone = tstone;
-                        }
-                        herupisdirty = false;
-                    }
-                }
-                else
-                {
-                    misccon.HideM("dps");
-                    misccon.HideM("dps1");
-                    misccon.HideM("dps2");
-                    misccon.HideM("dps3");
-                }
-            }
-            if (heroupsel > -1 && mousedown)
-            {
-                if (herouplayerbuy == 0)
-                {
-                    if (misccon.GetButton("buy1",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof1;
-                        S.gamechars[heroupsel].spentonpassive += costof1;
-                        S.gamechars[heroupsel].passivelevel += 1;
-                        herupclick(heroupsel);
-                        UpdateDisplay();
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy2",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof10;
-                        S.gamechars[heroupsel].spentonpassive += costof10;
-                        S.gamechars[heroupsel].passivelevel += 10;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy3",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof50;
-                        S.gamechars[heroupsel].spentonpassive += costof50;
-                        S.gamechars[heroupsel].passivelevel += 50;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                }
-                if (herouplayerbuy == 1)
-                {
-                    if (misccon.GetButton("buy500",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof500;
-                        S.gamechars[heroupsel].spentonpassive += costof500;
-                        S.gamechars[heroupsel].passivelevel += 500;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy5000",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof5000;
-                        S.gamechars[heroupsel].spentonpassive += costof5000;
-                        S.gamechars[heroupsel].passivelevel += 5000;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy25k",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof25k;
-                        S.gamechars[heroupsel].spentonpassive += costof25k;
-                        S.gamechars[heroupsel].passivelevel += 25000;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                }
-                if (herouplayerbuy == 2)
-                {
-                    if (misccon.GetButton("buy250k",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof250k;
-                        S.gamechars[heroupsel].spentonpassive += costof250k;
-                        S.gamechars[heroupsel].passivelevel += 250000;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy500k",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof500k;
-                        S.gamechars[heroupsel].spentonpassive += costof500k;
-                        S.gamechars[heroupsel].passivelevel += 500000;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                    if (misccon.GetButton("buy1m",out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        S.chargestone -= costof1m;
-                        S.gamechars[heroupsel].spentonpassive += costof1m;
-                        S.gamechars[heroupsel].passivelevel += 1000000;
-                        herupclick(heroupsel);
-                        S.HeroSpentRewards();
-                    }
-                }
-            }
-
-
-            if (misccon.GetButton("reset",out instanthit,touchit))
-            {
-                openhreset();
-                mousedown = false;
-                extracon = "rhero";
-            }
-        }
-        if (extracon == "rhero")
-        {
-            if (misccon2.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                mousedown = false;
-                extracon = "heroupgrade";
-                misccon2.ClearAll();
-                misccon2.HideAll();
-            }
-            if (misccon2.GetButton("reset",out instanthit,touchit))
-            {
-                resetheroes();
-                skillbar.ShowAll();
-                discon.ShowAll();
-                HpCon.ShowAll();
-                topcon.ShowAll();
-            }
+            UpdateHP();
         }
 
-        if (extracon == "party")
-        {
-            if (mousedown)
-            {
-                if (misccon.GetButton("x",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-                {
-                    mousedown = false;
-                    extracon = string.Empty;
-                    misccon.HideAll();
-                    misccon.ClearAll();
-                    skillbar.ShowAll();
-                    discon.ShowAll();
-                    HpCon.ShowAll();
-                    topcon.ShowAll();
-                    heroupsel = -1;
-                }
-            }
-            for (int i = 0; i < S.gamechars.Count; i++)
-            {
-                if (mousedown)
-                {
-                    if (misccon.GenMo("charb" + i))
-                    {
-                        misccon.SelectBut("char" + i);
-                        misccon.setMcolor("cport" + i, Color.green);
-                    }
-                    else
-                    {
-                        misccon.SelectBut("char" + i, false);
-                        misccon.setMcolor("cport" + i, Color.white);
-                    }
+    }
 
-                    if (misccon.GetButton("charb" + i,out instanthit,touchit))
-                    {
-                        mousedown = false;
-                        if (S.gamechars[i].isbought)
-                        {
-                            if (heroupsel != i)
-                            {
-                                openparty(i);
-                            }
-                            else if (S.activechars.Contains(i))
-                            {
-                                S.activechars.Remove(i);
-                                SetActiveHeroes();
-                                openparty(i);
-                            }
-                            else if (S.activechars.Count < 4)
-                            {
-                                S.activechars.Add(i);
-                                openparty(i);
-                                SetActiveHeroes();
-                                if (S.gamechars[i].activecdremain < 600)
-                                {
-                                    S.gamechars[i].activecdremain = 600;
-                                }
-                            }
-                        }
-                    }
-                }
+
+    void UpdateHP()
+    {
+        double perp = S.MHp / S.MHpmax;
+        if (perp < 0)
+        {
+            perp = 0;
+        }
+        if (S.MHp < 1)
+        {
+            perp = 0;
+        }
+        float diff = 254f * (1f - (float)perp) / 2f;
+        float dx = diff;
+        Vector2 p0 = new Vector2(325 - dx, -220);
+        HpCon.SetMPos("hp1", p0);
+        HpCon.MoveSize((int)(perp * 254f), 43, "hp1");
+        if (S.MHp > 0)
+        {
+            HpCon.SetMoveText("mtitle", monsters[activemonster].DisplayName + " - " + values.pn(S.MHp) + " HP");
+            if (hasskill("seb"))
+            {
+                HpCon.setMcolor("mtitle", Color.red);
+            }
+            else
+            {
+                HpCon.setMcolor("mtitle", Color.white);
             }
         }
-
-
-        if (extracon == "reward")
+        else
         {
-            if (mousedown)
-            {
-                if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-                {
-                    mousedown = false;
-                    extracon = string.Empty;
-                    misccon.ClearAll();
-                    misccon.HideAll();
-                    skillbar.ShowAll();
-                    discon.ShowAll();
-                    HpCon.ShowAll();
-                    topcon.ShowAll();
-                }
+            HpCon.setMcolor("mtitle", Color.white);
+            HpCon.SetMoveText("mtitle", monsters[activemonster].DisplayName + " - Defeated!");
+        }
 
-                if (misccon.GetButton("item",out instanthit,touchit))
-                {
-                    mousedown = false;
-                    openrewardsitem();
-                    return;
-                }
+        perp = S.nexushp / S.nexusmaxhp;
+        if (perp < 0)
+        {
+            perp = 0;
+        }
+        if (S.nexushp < 1)
+        {
+            perp = 0;
+        }
+        diff = 254f * (1f - (float)perp) / 2f;
+        dx = diff;
+        p0 = new Vector2(playerhpx - dx, -220);
+        HpCon.SetMPos("hp0", p0);
+        HpCon.MoveSize((int)(perp * 254f), 43, "hp0");
+        if (S.nexusalive)
+        {
+            if (values.mm.hasskill("ellen") || values.mm.barryguardtick > -1 || values.mm.hasskill("ellenalt"))
+            {
+                string dsp = "Nexus - Shielded";
+                HpCon.SetMoveText("ptitle", dsp);
+                HpCon.setMcolor("ptitle", Color.cyan);
+            }
+            else
+            {
+                Color cx = Color.white;
+                string dsp = "Nexus - " + values.pn(S.nexushp) + " HP";
+                HpCon.SetMoveText("ptitle", dsp);
+                HpCon.setMcolor("ptitle", cx);
             }
 
-            if (mousedown)
-            {
-                if (Input.GetMouseButton(0) || (touchit != null && touchit.Length > 0))
-                {
-                    mousedown = false;
-                    rscroll += 1;
-                    if (rscroll < 6)
-                    {
-                        misccon.SetTargetTag("r",-(1280),0,1,true);
-                    }
-                    else
-                    {
-                        rscroll = 0;
-                        misccon.SetTargetTag("r",1280*5,0,1,true);
-                    }
+        }
+        else
+        {
+            
+            HpCon.SetMoveText("ptitle", "Nexus - Repairing");
+            HpCon.setMcolor("ptitle", Color.red);
+        }
+    }
+    
+    void ClickEnemy()
+    {
+        double dmg = S.ClickDmg;
+        S.clickedforever += 1;
+        S.clickrewards();
+        if (hasskill("sycamore") && UnityEngine.Random.Range(0, 100) < 20)
+        {
+            dmg = S.MHpmax + 1;
+            S.lasthitstats = -1;
+        }
+        HitEnemy(dmg, true);
 
-                    misccon.SetMoveText("page", "Page " + (rscroll + 1) + " / 6",false,false);
-                }
+
+        Vector3 p0 = new Vector3(300f, 0f);
+        p0.x += UnityEngine.Random.Range(-70f, 110f);
+        p0.y += UnityEngine.Random.Range(-30f, 70f);
+
+        if (S.lasthitstats > -1)
+        {
+            if (S.lasthitstats == 0)
+            {
+                popupcon.AddPop("-" + values.pn(dmg), "fonto", Color.red, (int)p0.x, (int)p0.y, 30, .45f, false);
             }
+            if (S.lasthitstats == 1)
+            {
+                popupcon.AddPop("-" + values.pn(dmg) + "!", "fonto", Color.red, (int)p0.x, (int)p0.y, 30, 0.5f, false);
+            }
+        }
+        if (S.lasthitstats == -1)
+        {
+            popupcon.AddPop("Executed!", "fonto", orange, (int)p0.x, (int)p0.y, 30, 0.55f, false);
+        }
+    }
+
+    void openstonecon(bool costonly = false)
+    {
+        misccon.SetMoveText("click title", "Click Power" + S.clicklevel);
+
+        misccon.SetMoveText("auto title", "Imbue" + S.autolevel);
+
+        double dmg = S.ClickBaseDmg;
+        misccon.SetMoveText("clickcost", values.pn(dmg) + " click damage");
+
+        dmg = S.AutoDmg;
+        misccon.SetMoveText("autocost", values.pn(dmg) + " DPS");
+
+        double cost = S.ClickCost(buyamount);
+        misccon.SetMoveText("clickgive", "Upgrade Cost: " + values.pn(cost, false), false);
+        if (cost > S.resource0)
+        {
+            misccon.TurnOffB("buyclick1");
+            misccon.setMcolor("clickgive",Color.gray);
+        }
+        else
+        {
+            misccon.TurnOnB("buyclick1");
+            misccon.setMcolor("clickgive", Color.green);
+        }
+
+        cost = S.AutoCost(buyamount);
+        misccon.SetMoveText("autogive", "Upgrade Cost: " + values.pn(cost, false), false);
+        if (cost > S.resource0)
+        {
+            misccon.TurnOffB("buyauto1");
+            misccon.setMcolor("autogive", Color.gray);
+        }
+        else
+        {
+            misccon.TurnOnB("buyauto1");
+            misccon.setMcolor("autogive", Color.green);
+        }
+
+        cost = S.AutoCost(1);
+        if (cost > S.resource0)
+        {
+            misccon.TurnOffB("buymax");
+        }
+        else
+        {
+            misccon.TurnOnB("buymax");
+        }
+        misccon.ShowAll();
+    }
+
+    void makeugcon()
+    {
+        misccon = new FCon(true);
+
+        misccon.AddMove("white", 75, 345, "bgx", 1f, 1f, 1200, 100);
+        misccon.AddMoveC(Color.white);
+
+        misccon.AddMove("white", 75, 345, "bgx", 1f, .85f, 1190, 90);
+        misccon.AddMoveC(Color.black);
+
+
+        misccon.AddMove("iconclick", -580, 345, "buyclick", .28f, 1f);
+
+        misccon.AddMove("Click Power", "fonto", Color.yellow, -515, 375, "click title", .3f, FLabelAlignment.Left);
+        misccon.AddMove("Increases Click Damage.", "fonto", Color.white, -510, 345, "click title", .28f, FLabelAlignment.Left);
+        misccon.AddMove("@", "fonto", Color.white, -225, 321, "sharegiveh", .35f, FLabelAlignment.Left);
+        misccon.AddMove("Next Level: ", "fonto", Color.green, -510, 318, "clickcost", .26f, FLabelAlignment.Left);
+        misccon.AddMove("Next Level: ", "fonto", Color.red, -205, 318, "clickgive", .26f, FLabelAlignment.Left);
+        misccon.AddBut("buybut", "buybut", 535, 345, -1, "buyclick1", true, .22f);
+
+
+        misccon.AddMove("white", 75, 240, "bgx", 1f, 1f, 1200, 100);
+        misccon.AddMoveC(Color.white);
+
+        misccon.AddMove("white", 75, 240, "bgx", 1f, .85f, 1190, 90);
+        misccon.AddMoveC(Color.black);
+
+        misccon.AddMove("iconauto", -580, 240, "buyauto", .28f, 1f);
+
+        misccon.AddMove("Imbue", "fonto", Color.yellow, -515, 270, "auto title", .3f, FLabelAlignment.Left);
+        misccon.AddMove("Fills the air with power, hurting enemies and enchanting friends.", "fonto", Color.white, -510, 240, "click title", .28f, FLabelAlignment.Left);
+        misccon.AddMove("@", "fonto", Color.white, -225, 216, "sharegiveh", .35f, FLabelAlignment.Left);
+        misccon.AddMove("Next Level: ", "fonto", Color.green, -510, 213, "autocost", .26f, FLabelAlignment.Left);
+        misccon.AddMove("Next Level: ", "fonto", Color.red, -205, 213, "autogive", .26f, FLabelAlignment.Left);
+        misccon.AddBut("buybut", "buybut", 490, 240, -1, "buyauto1", true, .22f);
+        misccon.AddBut("buymax", "buymax", 580, 240, -1, "buymax", true, .22f);
+
+
+        misccon.AddBut("buybut", "buybut", -550, 135, -1, "setbuy1", true, .25f);
+        misccon.AddBut("buy10x", "buy10x", -440, 135, -1, "setbuy10", true, .25f);
+        misccon.AddBut("buy50x", "buy50x", -330, 135, -1, "setbuy50", true, .25f);
+        if (!Application.isMobilePlatform)
+        {
+            misccon.HideB("setbuy1");
+            misccon.HideB("setbuy10");
+            misccon.HideB("setbuy50");
+            misccon.AddMove("Left-Shift for 10x, Left-Control for 50x", "fonto", orange, -350, 175, "text", .3f, FLabelAlignment.Center);
+        }
+
+        misccon.AddBut("iconx", "iconx", 580, 135, -1, "back", true, .25f);
+
+        openstonecon();
+    }
+
+    public int sortz(Transform source)
+    {
+        return (int)((source.position.z * 500) * -1);
+    }
+
+    public void playsound(int id)
+    {
+        if (!S.soundon)
+        {
             return;
         }
-        if (extracon == "rewarditems" && mousedown == true)
+        if (id == 0)
         {
-            if (misccon.GetButton("back",out instanthit,touchit) || Input.GetKeyDown(KeyCode.Escape))
-            {
-                mousedown = false;
-                extracon = string.Empty;
-                misccon.ClearAll();
-                misccon.HideAll();
-                skillbar.ShowAll();
-                discon.ShowAll();
-                HpCon.ShowAll();
-                topcon.ShowAll();
-            }
-
-            if (misccon.GetButton("reward",out instanthit,touchit))
-            {
-                mousedown = false;
-                openrewards();
-                return;
-            }
+            mainsound.PlayOneShot(othersounds[0], 1f);
+            
         }
-
-
-
-
-
-        if (goldscoopup && mousedown)
+        if (id == 3)
         {
-            if ((Application.isMobilePlatform == false && Input.GetMouseButton(0)) || (Application.isMobilePlatform && touchit.Length >= 1))
-            {
+            mainsound.PlayOneShot(othersounds[4], 1f);
+        }
+    }
 
-                Ray checkray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                if (Application.isMobilePlatform)
+    public string CreateSaveString()
+    {
+        string write = "BRSave ";
+        
+       
+        write = write + "saveseed:" + S.rrsspent.ToString() + " ";
+        write = write + "slevel:" + S.curlevel.ToString() + " ";
+        write = write + "farlevel:" + S.maxlevelever.ToString() + " ";
+        write = write + "autolevel:" + S.stoneautolevel.ToString() + " ";
+        write = write + "automult:" + S.stoneautomulti.ToString() + " ";
+        write = write + "clicklevel:" + S.stoneclicklevel.ToString() + " ";
+        write = write + "clickmult:" + S.stoneclickmulti.ToString() + " ";
+        write = write + "curexp:" + S.stonecurexp.ToString() + " ";
+        write = write + "maxexp:" + S.stonemaxexp.ToString() + " ";
+
+
+        write = write + "r0:" + S.resource0.ToString() + " ";
+        write = write + "r1:" + S.chargestone.ToString() + " ";
+        write = write + "maplevel:" + S.maplevel.ToString() + " ";
+        write = write + "secondtimer:" + S.secondtimer.ToString() + " ";
+        write = write + "kilroyspree:" + S.kilroyspree.ToString() + " ";
+        write = write + "unlockdp:" + S.tounlockdp.ToString() + " ";
+        write = write + "veryrarefound:" + S.veryrarefound.ToString() + " ";
+        write = write + "goldrcd:" + S.goldrcd.ToString() + " ";
+
+        write = write + "mkilledforever:" + S.mkilledforever.ToString() + " ";
+        write = write + "goldkilled:" + S.goldkill.ToString() + " ";
+
+        write = write + "r0earnedall:" + S.r0earnedall.ToString() + " ";
+        write = write + "r1earnedall:" + S.r1earnedall.ToString() + " ";
+        write = write + "dpcount:" + S.dpforever.ToString() + " ";
+        write = write + "allclicks:" + S.clickedforever.ToString() + " ";
+
+        string wtod = "wtodrop";
+        for (int i = 0; i < S.wtodrop.Count; i++)
+        {
+            wtod = wtod + ":" + S.wtodrop[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        write = write + "wdroptimer:" + S.wdroptimer.ToString() + " ";
+        write = write + "wdroppedthisround:" + S.wdroppedthisround.ToString() + " ";
+        write = write + "wdroppedforever:" + S.wdroppedforever.ToString() + " ";
+
+        wtod = "nexusheld";
+        for (int i = 0; i < S.nexushelditems.Count; i++)
+        {
+            wtod = wtod + ":" + S.nexushelditems[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "gflags";
+        for (int i = 0; i < S.gameflags.Count; i++)
+        {
+            wtod = wtod + ":" + S.gameflags[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "cheeve";
+        for (int i = 0; i < S.aceared.Count; i++)
+        {
+            wtod = wtod + ":" + S.aceared[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "music:" + S.musicon.ToString() + " ";
+        write += wtod;
+        wtod = "sound:" + S.soundon.ToString() + " ";
+        write += wtod;
+
+        for (int i = 0; i < S.gamechars.Count; i++)
+        {
+            write = write + "hero:" + S.gamechars[i].internalname + ":" + S.gamechars[i].isbought.ToString() + ":" + S.gamechars[i].passivelevel + ":" + S.gamechars[i].activecdremain + ":" + S.gamechars[i].gearlevel + ":" + S.gamechars[i].spentonpassive + ":" + S.gamechars[i].salvelevel + " ";
+        }
+        wtod = "part";
+        for (int i = 0; i < S.activechars.Count; i++)
+        {
+            wtod = wtod + ":" + S.activechars[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "tobuy";
+        for (int i = 0; i < S.herotobuy.Count; i++)
+        {
+            wtod = wtod + ":" + S.herotobuy[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "deep";
+        for (int i = 0; i < S.deepbonus.Count; i++)
+        {
+            wtod = wtod + ":" + S.deepbonus[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        wtod = "card";
+        for (int i = 0; i < S.cardsfound.Count; i++)
+        {
+            wtod = wtod + ":" + S.cardsfound[i].ToString();
+        }
+        write = write + wtod + " ";
+
+        write = write + "startdate:" + S.startdate + " ";
+
+        string lastsave = System.DateTime.UtcNow.ToString();
+        lastsave = lastsave.Replace(" ", "_");
+        lastsave = lastsave.Replace(":", "*");
+        write = write + "date:" + lastsave;
+
+
+        return write;
+    }
+
+    public void LoadFromString(string text, bool isfailsafe = false)
+    {
+        try
+        {
+            text = Decrypt(text);
+        }
+        catch
+        {
+            popupcon.AddPop("Invalid data", "fonto", Color.red, 0, 0, 60, 0.35f, false, false, false, 0f);
+            return;
+        }
+        if (!text.Contains("BRSave"))
+        {
+            popupcon.AddPop("Invalid data", "fonto", Color.red, 0, 0, 60, 0.35f, false, false, false, 0f);
+            return;
+        }
+        StopCoroutine("TickE");
+        StopCoroutine("DPSTick");
+        StopCoroutine("SaveTick");
+        string failsafe = CreateSaveString();
+        text = text.Replace("BRSave ", string.Empty);
+        string[] adds = text.Split();
+        
+        try
+        {
+            for (int i = 0; i < adds.Length; i++)
+            {
+                string works = adds[i].Replace(":", " ");
+                string[] bws = works.Split();
+                switch (bws[0])
                 {
-                    checkray = Camera.main.ScreenPointToRay(Input.touches[0].position);
+                    case "saveseed":
+                        S.rrsspent = int.Parse(bws[1]);
+                        break;
+                    case "slevel":
+                        S.curlevel = int.Parse(bws[1]);
+                        break;
+                    case "farlevel":
+                        S.maxlevelever = int.Parse(bws[1]);
+                        break;
+                    case "autolevel":
+                        S.stoneautolevel = int.Parse(bws[1]);
+                        break;
+                    case "automult":
+                        S.stoneautomulti = double.Parse(bws[1]);
+                        break;
+                    case "clicklevel":
+                        S.stoneclicklevel = int.Parse(bws[1]);
+                        break;
+                    case "clickmult":
+                        S.stoneclickmulti = double.Parse(bws[1]);
+                        break;
+                    case "curexp":
+                        S.stonecurexp = double.Parse(bws[1]);
+                        break;
+                    case "maxexp":
+                        S.stonemaxexp = double.Parse(bws[1]);
+                        break;
+                    case "deep":
+                        S.deepbonus.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.deepbonus.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "maplevel":
+                        S.maplevel = int.Parse(bws[1]);
+                        break;
+                    case "secondtimer":
+                        S.secondtimer = int.Parse(bws[1]);
+                        break;
+                    case "kilroyspree":
+                        S.kilroyspree = double.Parse(bws[1]);
+                        break;
+                    case "unlockdp":
+                        S.tounlockdp = int.Parse(bws[1]);
+                        break;
+                    case "veryrarefound":
+                        S.veryrarefound = int.Parse(bws[1]);
+                        break;
+                    case "goldrcd":
+                        S.goldrcd = int.Parse(bws[1]);
+                        break;
+                    case "wtodrop":
+                        S.wtodrop.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.wtodrop.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "wdroptimer":
+                        S.wdroptimer = float.Parse(bws[1]);
+                        break;
+                    case "wdroppedthisround":
+                        S.wdroppedthisround = int.Parse(bws[1]);
+                        break;
+                    case "wdroppedforever":
+                        S.wdroppedforever = int.Parse(bws[1]);
+                        break;
+                    case "nexusheld":
+                        S.nexushelditems.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.nexushelditems.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "r0":
+                        S.resource0 = double.Parse(bws[1]);
+                        break;
+                    case "r1":
+                        S.chargestone = double.Parse(bws[1]);
+                        break;
+                    case "mkilledforever":
+                        S.mkilledforever = int.Parse(bws[1]);
+                        break;
+                    case "goldkilled":
+                        S.goldkill = int.Parse(bws[1]);
+                        break;
+                    case "music":
+                        S.musicon = bool.Parse(bws[1]);
+                        break;
+                    case "sound":
+                        S.soundon = bool.Parse(bws[1]);
+                        break;
+                    case "r0earnedall":
+                        S.r0earnedall = double.Parse(bws[1]);
+                        break;
+                    case "r1earnedall":
+                        S.r1earnedall = double.Parse(bws[1]);
+                        break;
+                    case "allclicks":
+                        S.clickedforever = double.Parse(bws[1]);
+                        break;
+                    case "dpcount":
+                        S.dpforever = int.Parse(bws[1]);
+                        break;
+                    case "gflags":
+                        S.gameflags.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.gameflags.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "cheeve":
+                        S.aceared.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.aceared.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "hero":
+                        ichar tx = S.gamechars.Find(x => x.internalname == bws[1]);
+                        tx.isbought = bool.Parse(bws[2]);
+                        tx.passivelevel = int.Parse(bws[3]);
+                        tx.activecdremain = int.Parse(bws[4]);
+                        tx.gearlevel = double.Parse(bws[5]);
+                        tx.spentonpassive = double.Parse(bws[6]);
+                        tx.salvelevel = int.Parse(bws[7]);
+                        if (tx.passivelevel > tx.maxpassivelevel)
+                        {
+                            tx.passivelevel = tx.maxpassivelevel;
+                        }
+                        break;
+                    case "part":
+                        S.activechars.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.activechars.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "tobuy":
+                        S.herotobuy.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.herotobuy.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "card":
+                        S.cardsfound.Clear();
+                        for (int it = 1; it < bws.Length; it++)
+                        {
+                            S.cardsfound.Add(int.Parse(bws[it]));
+                        }
+                        break;
+                    case "startdate":
+                        S.startdate = (bws[1]);
+                        break;
+                    case "date":
+                        string ax = bws[1].Replace("_", " ");
+                        ax = ax.Replace("*", ":");
+                        S.lastsavedate = (ax);
+                        break;
                 }
-                if (Physics.Raycast(checkray, 100f, 1024))
-                {
-                    goldscoophp -= 1;
-                    if (goldscoophp <= 0)
-                    {
-                        killgold();
-                    }
-                    goldic.Hitme();
-                    mousedown = false;
-                    S.clickedforever += 1;
-                    S.clickrewards();
-                }
+
+            }
+            DateTime tx1 = DateTime.Parse(S.lastsavedate);
+        }
+        catch
+        {
+            LoadFromString(Encrypt(failsafe), true);
+            popupcon.AddPop("Invalid data", "fonto", Color.red, 0, 0, 60, 0.35f, false, false, false, 0f);
+            return;
+        }
+
+
+
+        TimeSpan amt = DateTime.UtcNow.Subtract(System.DateTime.Parse(S.lastsavedate));
+        newmtimer = 0;
+        for (int i = 0; i < S.activechars.Count; i++)
+        {
+            if (S.gamechars[S.activechars[i]].activecdremain > 0)
+            {
+                skillbar.TurnOffB("ab" + i);
             }
         }
 
+        setsounds();
+        setmusic();
 
-        if (cheststatus == 0 && mousedown == true && discon.GetButton("c", out instanthit, touchit))
+        mainc.setorbits(S.deepbonus);
+
+        incres.Clear();
+        goldic.TurnOff();
+        chestitemtext.Clear();
+        rstoadd.Clear();
+        StopCoroutine("ChestOpen");
+        cheststatus = -1;
+        TurnOffChest();
+        S.nexusalive = true;
+        S.GetNexusMaxHp();
+        S.nexushp = S.nexusmaxhp;
+        S.NewMonsterHp();
+        double offtime = amt.TotalSeconds;
+        if (offtime > 5000)
+        {
+            offtime = 5000;
+        }
+        for (int i = 0; i < offtime; i++)
+        {
+            SkillTick(false);
+        }
+        SkillTick();
+        S.simmode = true;
+        int savecp;
+        savecp = S.curlevel;
+        S.curlevel = S.maxlevelever;
+        S.NewMonsterHp();
+        double amtdps = S.AllDps(true);
+        double timekill = S.MHpmax / amtdps;
+        if (timekill < 4)
+        {
+            timekill = 4;
+        }
+        double mk = amt.TotalSeconds / timekill;
+        mk = mk / 2;
+        double mv = S.AddMKill(true);
+        gfromsave = mk * mv;
+        
+        S.curlevel = savecp;
+        if (gfromsave > 1 && !double.IsInfinity(gfromsave))
+        {
+            S.resource0 += gfromsave;
+            S.r0earnedall += gfromsave;
+        }
+        if (S.resource0 < 0)
+        {
+            S.resource0 = 0;
+        }
+
+        int mkt;
+        mkt = (int)mk;
+
+        if (mkt > 0 && S.curlevel >= S.tounlockdp)
+        {
+            for (int i = 0; i < mkt; i++)
+            {
+                S.DropItem();
+            }
+        }
+
+        S.NewMonsterHp();
+        amtdps = S.AllDps(true);
+        timekill = S.MHpmax / amtdps;
+        if (timekill < 4)
+        {
+            timekill = 4;
+        }
+        mk = amt.TotalSeconds / timekill;
+        mk = mk / 2;
+        mv = S.AddMKill(true);
+        double tmk;
+        
+        tmk = mk;
+        levelfromsaveload = 0;
+        int curs = S.curlevel;
+        while (tmk > 0)
+        {
+            timekill = S.MHpmax / amtdps;
+            if (timekill < 10)
+            {
+                bool newlevel = S.addexp(S.getexp(S.curlevel, true));
+                if (newlevel)
+                {
+                    S.NewMonsterHp();
+                }
+                tmk -= 1;
+            }
+            else
+            {
+                break;
+            }
+        }
+        levelfromsaveload = S.curlevel - curs;
+
+        if (gfromsave > 1 || levelfromsaveload > 0)
+        {
+            AddReward(-25,true);
+        }
+        S.NewMonsterHp();
+        topcon.ShowAll();
+
+        S.simmode = false;
+        misccon.HideAll();
+
+        misccon.ClearAll();
+
+        UpdateDisplay();
+        
+
+
+        if (S.wtodrop.Count > 0)
+        {
+            TurnOnChest();
+        }
+
+
+        topcon.HideB("hero");
+        topcon.HideB("heroup");
+        topcon.HideB("party");
+        if (S.dpforever > 0)
+        {
+            topcon.ShowB("hero");
+        }
+
+        if (S.dpforever > 0)
         {
 
-            mousedown = false;
-            cheststatus = 1;
-            StartCoroutine("ChestOpen");
+            S.tounlockdp = (int)(((float)S.maxlevelever) * .85f);
+            if (S.maxlevelever > 1000)
+            {
+                S.tounlockdp = (int)(((float)S.maxlevelever) * .9f);
+            }
         }
-        if (mousedown == true && newmtimer <= 0 && discon.GetButton("m", out instanthit, touchit))
+        if (S.tounlockdp < 5)
         {
-            mousedown = false;
-            ClickEnemy();
+            S.tounlockdp = 5;
         }
+        if (S.dpforever < 1)
+        {
+            topcon.HideB("disperse");
+        }
+        else
+        {
+            topcon.ShowB("disperse");
+
+        }
+        if (S.curlevel < S.tounlockdp)
+        {
+            topcon.TurnOffB("disperse");
+            topcon.SetButtonText("disperse", "Disperse (" + S.tounlockdp + ")");
+        }
+        else
+        {
+            topcon.TurnOnB("disperse");
+            topcon.SetButtonText("disperse", "Disperse");
+            topcon.ShowB("disperse");
+        }
+
+        if (S.heroesowned > 0)
+        {
+            topcon.ShowB("heroup");
+            topcon.ShowB("party");
+        }
+
+
+        if (S.aceared.Count >= 1 || S.cardsfound.Count > 0)
+        {
+            topcon.ShowB("reward");
+        }
+        else
+        {
+            topcon.HideB("reward");
+        }
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            if (S.secondtimer > 0)
+            {
+                discon.HideB("more");
+            }
+            else
+            {
+                discon.ShowB("more");
+            }
+        }
+        else
+        {
+            discon.HideB("more");
+        }
+        if (S.herotobuy.Count == 0)
+        {
+            S.heroreroll(false);
+        }
+        for (int i = 0; i < alllands.Count; i++)
+        {
+            alllands[i].gameObject.SetActive(false);
+        }
+        alllands[S.maplevel].gameObject.SetActive(true);
+        foreach (monster monstr in monsters)
+        {
+            monstr.TurnOff();
+        }
+        AddEnemy();
+        SetActiveHeroes();
+
+        mainc.setlevel(S.stoneautolevel);
+
+
+
+        StartCoroutine("TickE");
+        StartCoroutine("DPSTick");
+        StartCoroutine("SaveTick");
+
     }
 }
