@@ -9,7 +9,7 @@ public static class Scene
         "ludendi", "barry", "trevor", "galvin", "ally", "kilroy", "ralph", "ellenalt", "seb" };
     public static readonly string[] Monsters = { "wisp", "kzu", "squid" };
     static readonly string[] MonsterNames = { "Wisp", "Kzu", "Squid" };
-    // chestspr: the closed and the open chest, then every item Lootsplode shows (src/cb.cs).
+    // chestspr: the closed and the open chest, then every item Lootsplode shows (src/Assets/Scripts/maingame.ChestAndStart.cs).
     static readonly string[] ChestSprites = ("chest0 chest1 gem5 gem1 gem3 gem4 cgear mgear rgear lgear agear gearx0 gearx1 gearx2 mitten0 mitten1 mitten2 " +
         "divine hammer0 hammer1 hammer2 fw0 fw1 fw2 lightning essence magicpatch trophy shiningorb btorch lens hppotion2 badgegold ice9 gel " +
         "thread box vial badgesilver rejuv").Split(' ');

@@ -1,4 +1,4 @@
-// J10 Golden Reaper, J11 chest and items, J18's orbits: AddGold, killgold, TurnOnChest and ChestOpen through the player.
+// The Golden Reaper, the chest and items, and the crystal's orbits: AddGold, killgold, TurnOnChest and ChestOpen through the player.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J2-J5, J17, J18 through the player's host, then the rules they rest on.
+// Fighting, auto battle, Nexus Upgrades, Dispersion, the window and the crystal through the player's host, then the rules they rest on.
 using System;
 using UnityEngine;
 using Xunit;
@@ -13,7 +13,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J2_ClicksDamageKillPayGemsAndLevel()
+    public void ClicksDamageKillPayGemsAndLevel()
     {
         Host h = Play.Start();
         maingame g = h.Game;
@@ -43,7 +43,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J3_ImbueKillsMonstersHitTheNexusWhichRepairs()
+    public void ImbueKillsMonstersHitTheNexusWhichRepairs()
     {
         Host h = Play.Start();
         maingame g = h.Game;
@@ -70,7 +70,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J4_NexusUpgradesBuyWithShiftAndCtrlAmounts()
+    public void NexusUpgradesBuyWithShiftAndCtrlAmounts()
     {
         Host h = Play.Start();
         maingame g = h.Game;
@@ -99,7 +99,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J5_DispersionUnlocksAtFiveAndResetsTheNexus()
+    public void DispersionUnlocksAtFiveAndResetsTheNexus()
     {
         Host h = Play.Start();
         maingame g = h.Game;
@@ -128,7 +128,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J17_WindowKeepsMinimumAndAspectAndInterfaceScales()
+    public void WindowKeepsMinimumAndAspectAndInterfaceScales()
     {
         Host h = Play.Start();
         Assert.Equal("window 1920x1080", h.Run("resize 1920 1080"));
@@ -142,7 +142,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void J18_CrystalColourFollowsImbueAndBobs()
+    public void CrystalColourFollowsImbueAndBobs()
     {
         Host h = Play.Start();
         maingame g = h.Game;

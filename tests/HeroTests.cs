@@ -1,4 +1,4 @@
-// J6-J9: recruiting heroes, the party, hero upgrades and abilities; then the hero rules of save and ichar.
+// Recruiting heroes, the party, hero upgrades and abilities; then the hero rules of save and ichar.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

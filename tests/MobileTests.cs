@@ -1,4 +1,4 @@
-// J16 on mobile players: taps, Tap texts, buy-amount buttons, the Android Bonus (ad, 3 hours of +50%), Rate and Buy.
+// Mobile players: taps, Tap texts, buy-amount buttons, the Android Bonus (ad, 3 hours of +50%), Rate and Buy.
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;

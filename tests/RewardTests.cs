@@ -1,4 +1,4 @@
-// J12: reward popups (click to continue), the Rewards screen (6 pages) and the Items page; the popup queue's rules.
+// Reward popups (click to continue), the Rewards screen (6 pages) and the Items page; the popup queue's rules.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

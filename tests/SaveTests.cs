@@ -1,4 +1,4 @@
-// J13-J15: save and load, the System menu, quit; then the save string's round trip, the failsafe and offline gains.
+// Save and load, the System menu, quit; then the save string's round trip, the failsafe and offline gains.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void J13_AutosaveQuitRestartSaveAndLoad()
+    public void AutosaveQuitRestartSaveAndLoad()
     {
         string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         Host h = Play.Start(prefs: prefs);
@@ -94,7 +94,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void J14_MusicSoundKeptAndDeleteSave()
+    public void MusicSoundKeptAndDeleteSave()
     {
         string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         Host h = Play.Start(prefs: prefs);
@@ -140,7 +140,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void J15_EscapeAndSystemQuitOnMobile()
+    public void EscapeAndSystemQuitOnMobile()
     {
         string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         Host h = Play.Start(RuntimePlatform.Android, prefs: prefs);

@@ -1,4 +1,4 @@
-// J1: a new game (also on an empty prefs file) starts paused under the help popup, with the HUD and both HP bars.
+// A new game (also on an empty prefs file) starts paused under the help popup, with the HUD and both HP bars.
 using UnityEngine;
 using Xunit;
 
