@@ -163,10 +163,10 @@ public partial class maingame : MonoBehaviour {
 		
 		if(S.gamechars[heroupsel].passivelevel>=5000){
 			if(herouplayerbuy == 0){
-				double bigvar = S.gamechars[heroupsel].passivelevel;
+				double fromlevel = S.gamechars[heroupsel].passivelevel;
 				
-				double littlevar = S.gamechars[heroupsel].passivelevel+1;
-				double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				double tolevel = S.gamechars[heroupsel].passivelevel+1;
+				double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof1 = totcost;
 		
@@ -188,9 +188,9 @@ public partial class maingame : MonoBehaviour {
 					misccon.ShowM("cost0l");
 				}
 			
-				bigvar = S.gamechars[heroupsel].passivelevel;
-				littlevar = S.gamechars[heroupsel].passivelevel+10;
-				totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				fromlevel = S.gamechars[heroupsel].passivelevel;
+				tolevel = S.gamechars[heroupsel].passivelevel+10;
+				totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof10 = totcost;
 			
@@ -213,9 +213,9 @@ public partial class maingame : MonoBehaviour {
 					misccon.ShowM("cost1l");
 				}
 			
-				bigvar = S.gamechars[heroupsel].passivelevel;
-				littlevar = S.gamechars[heroupsel].passivelevel+50;
-				totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				fromlevel = S.gamechars[heroupsel].passivelevel;
+				tolevel = S.gamechars[heroupsel].passivelevel+50;
+				totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof50 = totcost;
 			
@@ -257,9 +257,9 @@ public partial class maingame : MonoBehaviour {
 		
 		if(herouplayerbuy==1){
 			
-			double bigvar = S.gamechars[heroupsel].passivelevel;
-			double littlevar = S.gamechars[heroupsel].passivelevel+500;
-			double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			double fromlevel = S.gamechars[heroupsel].passivelevel;
+			double tolevel = S.gamechars[heroupsel].passivelevel+500;
+			double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof500 = totcost;
 			
@@ -282,9 +282,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost500l");
 			}
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+5000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+5000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof5000 = totcost;
 			
@@ -308,9 +308,9 @@ public partial class maingame : MonoBehaviour {
 			}
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+25000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+25000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof25k = totcost;
 			
@@ -352,9 +352,9 @@ public partial class maingame : MonoBehaviour {
 		
 		if(herouplayerbuy==2){
 			
-			double bigvar = S.gamechars[heroupsel].passivelevel;
-			double littlevar = S.gamechars[heroupsel].passivelevel+250000;
-			double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			double fromlevel = S.gamechars[heroupsel].passivelevel;
+			double tolevel = S.gamechars[heroupsel].passivelevel+250000;
+			double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof250k = totcost;
 			
@@ -371,9 +371,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost250kl");
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+500000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+500000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof500k = totcost;
 
@@ -390,9 +390,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost500kl");
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+1000000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+1000000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof1m = totcost;
 			
