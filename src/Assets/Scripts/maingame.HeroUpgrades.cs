@@ -86,13 +86,13 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost0l");
 			}
 			
-			int tempvar =  S.gamechars[heroupsel].passivelevel;
+			int savedlevel =  S.gamechars[heroupsel].passivelevel;
 			costof10 = S.gamechars[heroupsel].GetPassiveCost(1);
 			for(int i =0 ; i < 9; i++){
 				S.gamechars[heroupsel].passivelevel++;
 				costof10 += S.gamechars[heroupsel].GetPassiveCost(1);
 			}
-			S.gamechars[heroupsel].passivelevel = tempvar;
+			S.gamechars[heroupsel].passivelevel = savedlevel;
 
 			
 			
@@ -115,13 +115,13 @@ public partial class maingame : MonoBehaviour {
 			}
 			
 			
-			tempvar =  S.gamechars[heroupsel].passivelevel;
+			savedlevel =  S.gamechars[heroupsel].passivelevel;
 			costof50 = S.gamechars[heroupsel].GetPassiveCost(1);
 			for(int i =0 ; i < 49; i++){
 				S.gamechars[heroupsel].passivelevel++;
 				costof50 += S.gamechars[heroupsel].GetPassiveCost(1);
 			}
-			S.gamechars[heroupsel].passivelevel = tempvar;
+			S.gamechars[heroupsel].passivelevel = savedlevel;
 			
 			
 			misccon.SetMoveText("cost2", values.pn(costof50)+"$");
@@ -440,10 +440,10 @@ public partial class maingame : MonoBehaviour {
 		
 		misccon2.AddMove("Reset", "fonto",orange, 0, 160, "title", .65f, FLabelAlignment.Center);
 		
-		string ords = values.pn(S.SpentOnheroes*0.9f);
+		string refund = values.pn(S.SpentOnheroes*0.9f);
 		
 		misccon2.AddMove("Send your heroes home, and regain ", "fonto",Color.white, 0, 60, "line0", .4f, FLabelAlignment.Center);
-		misccon2.AddMove(ords+"$", "fonto",Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
+		misccon2.AddMove(refund+"$", "fonto",Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
 		
 		
 		misccon2.AddBut("iconx", "iconx", -220, -150, -1, "back", true,.5f,-1,-1);
@@ -532,11 +532,11 @@ public partial class maingame : MonoBehaviour {
 			misccon.ShowM("s1", "Endurance Scale: "+S.gamechars[heroupsel].EndScale);
 			misccon.ShowM("s2", "Luck Scale: "+S.gamechars[heroupsel].LuckScale);
 			
-			List<string> lists = miscfunctions.WordWrap(S.gamechars[heroupsel].infotext, 58);
-			misccon.ShowM("desc2", lists[0]);
+			List<string> lines = miscfunctions.WordWrap(S.gamechars[heroupsel].infotext, 58);
+			misccon.ShowM("desc2", lines[0]);
 				
-			if(lists.Count > 1){
-					misccon.ShowM("desc3", lists[1]);
+			if(lines.Count > 1){
+					misccon.ShowM("desc3", lines[1]);
 			}
 			else{
 					misccon.HideM("desc3");
