@@ -644,24 +644,22 @@ public partial class maingame : MonoBehaviour {
 	
 	public UnityEngine.TextAsset GetCharText(string cname){
 		
-		TextAsset tt;
-		do{
-		tt = CharText.Find(x => x.name ==  cname);
-		}while(false);
+		TextAsset sheet;
+		sheet = CharText.Find(x => x.name ==  cname);
 		
-		if(tt != null){
-			return tt;
+		if(sheet != null){
+			return sheet;
 		}
 		
-		tt = Resources.Load<TextAsset>("char/sheet/"+cname);
+		sheet = Resources.Load<TextAsset>("char/sheet/"+cname);
 		
-		if(tt == null){
+		if(sheet == null){
 			Debug.Log("no text: "+cname);
 		}
 		else
-			CharText.Add(tt);
+			CharText.Add(sheet);
 		
-		return tt;
+		return sheet;
 		
 	}
 	
