@@ -615,18 +615,18 @@ public partial class maingame : MonoBehaviour
                 {
                     if (herupisdirty)
                     {
-                        var temp = S.AllDps();
+                        var startdps = S.AllDps();
                         var tlevel = S.gamechars[heroupsel].passivelevel;
                         var tstone = S.chargestone;
-                        double tempp = S.AllDps();
-                        misccon.SetMoveText("dps", "DPS now: " + values.pn(tempp), true, false);
+                        double dps = S.AllDps();
+                        misccon.SetMoveText("dps", "DPS now: " + values.pn(dps), true, false);
                         if (herouplayerbuy == 0)
                         {
                             S.chargestone -= costof1;
                             S.gamechars[heroupsel].passivelevel += 1;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 1: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps1", "DPS after 1: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps1", Color.green);
                             }
@@ -638,9 +638,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof10;
                             S.gamechars[heroupsel].passivelevel += 10;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 10: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps2", "DPS after 10: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps2", Color.green);
                             }
@@ -652,9 +652,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof50;
                             S.gamechars[heroupsel].passivelevel += 50;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 50: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps3", "DPS after 50: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps3", Color.green);
                             }
@@ -669,9 +669,9 @@ public partial class maingame : MonoBehaviour
                         {
                             S.chargestone -= costof500;
                             S.gamechars[heroupsel].passivelevel += 500;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 500: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps1", "DPS after 500: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps1", Color.green);
                             }
@@ -683,9 +683,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof5000;
                             S.gamechars[heroupsel].passivelevel += 5000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 5000: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps2", "DPS after 5000: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps2", Color.green);
                             }
@@ -697,9 +697,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof25k;
                             S.gamechars[heroupsel].passivelevel += 25000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 25k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps3", "DPS after 25k: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps3", Color.green);
                             }
@@ -714,9 +714,9 @@ public partial class maingame : MonoBehaviour
                         {
                             S.chargestone -= costof250k;
                             S.gamechars[heroupsel].passivelevel += 250000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps1", "DPS after 250k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps1", "DPS after 250k: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps1", Color.green);
                             }
@@ -728,9 +728,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof500k;
                             S.gamechars[heroupsel].passivelevel += 500000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps2", "DPS after 500k: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps2", "DPS after 500k: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps2", Color.green);
                             }
@@ -742,9 +742,9 @@ public partial class maingame : MonoBehaviour
                             S.chargestone = tstone;
                             S.chargestone -= costof1m;
                             S.gamechars[heroupsel].passivelevel += 1000000;
-                            tempp = S.AllDps();
-                            misccon.SetMoveText("dps3", "DPS after 1m: " + values.pn(tempp), true, false);
-                            if (tempp > temp)
+                            dps = S.AllDps();
+                            misccon.SetMoveText("dps3", "DPS after 1m: " + values.pn(dps), true, false);
+                            if (dps > startdps)
                             {
                                 misccon.setMcolor("dps3", Color.green);
                             }
