@@ -984,7 +984,7 @@ public partial class maingame : MonoBehaviour
                     rscroll += 1;
                     if (rscroll < 6)
                     {
-                        misccon.SetTargetTag("r",-(1280),0,1,true);
+                        misccon.SetTargetTag("r",-1280,0,1,true);
                     }
                     else
                     {
