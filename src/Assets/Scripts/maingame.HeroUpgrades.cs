@@ -86,13 +86,13 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost0l");
 			}
 			
-			int tempvar =  S.gamechars[heroupsel].passivelevel;
+			int savedlevel =  S.gamechars[heroupsel].passivelevel;
 			costof10 = S.gamechars[heroupsel].GetPassiveCost(1);
 			for(int i =0 ; i < 9; i++){
 				S.gamechars[heroupsel].passivelevel++;
 				costof10 += S.gamechars[heroupsel].GetPassiveCost(1);
 			}
-			S.gamechars[heroupsel].passivelevel = tempvar;
+			S.gamechars[heroupsel].passivelevel = savedlevel;
 
 			
 			
@@ -115,13 +115,13 @@ public partial class maingame : MonoBehaviour {
 			}
 			
 			
-			tempvar =  S.gamechars[heroupsel].passivelevel;
+			savedlevel =  S.gamechars[heroupsel].passivelevel;
 			costof50 = S.gamechars[heroupsel].GetPassiveCost(1);
 			for(int i =0 ; i < 49; i++){
 				S.gamechars[heroupsel].passivelevel++;
 				costof50 += S.gamechars[heroupsel].GetPassiveCost(1);
 			}
-			S.gamechars[heroupsel].passivelevel = tempvar;
+			S.gamechars[heroupsel].passivelevel = savedlevel;
 			
 			
 			misccon.SetMoveText("cost2", values.pn(costof50)+"$");
@@ -163,10 +163,10 @@ public partial class maingame : MonoBehaviour {
 		
 		if(S.gamechars[heroupsel].passivelevel>=5000){
 			if(herouplayerbuy == 0){
-				double bigvar = S.gamechars[heroupsel].passivelevel;
+				double fromlevel = S.gamechars[heroupsel].passivelevel;
 				
-				double littlevar = S.gamechars[heroupsel].passivelevel+1;
-				double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				double tolevel = S.gamechars[heroupsel].passivelevel+1;
+				double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof1 = totcost;
 		
@@ -188,9 +188,9 @@ public partial class maingame : MonoBehaviour {
 					misccon.ShowM("cost0l");
 				}
 			
-				bigvar = S.gamechars[heroupsel].passivelevel;
-				littlevar = S.gamechars[heroupsel].passivelevel+10;
-				totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				fromlevel = S.gamechars[heroupsel].passivelevel;
+				tolevel = S.gamechars[heroupsel].passivelevel+10;
+				totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof10 = totcost;
 			
@@ -213,9 +213,9 @@ public partial class maingame : MonoBehaviour {
 					misccon.ShowM("cost1l");
 				}
 			
-				bigvar = S.gamechars[heroupsel].passivelevel;
-				littlevar = S.gamechars[heroupsel].passivelevel+50;
-				totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+				fromlevel = S.gamechars[heroupsel].passivelevel;
+				tolevel = S.gamechars[heroupsel].passivelevel+50;
+				totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 				totcost += S.gamechars[heroupsel].basepassivecost;
 				costof50 = totcost;
 			
@@ -257,9 +257,9 @@ public partial class maingame : MonoBehaviour {
 		
 		if(herouplayerbuy==1){
 			
-			double bigvar = S.gamechars[heroupsel].passivelevel;
-			double littlevar = S.gamechars[heroupsel].passivelevel+500;
-			double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			double fromlevel = S.gamechars[heroupsel].passivelevel;
+			double tolevel = S.gamechars[heroupsel].passivelevel+500;
+			double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof500 = totcost;
 			
@@ -282,9 +282,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost500l");
 			}
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+5000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+5000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof5000 = totcost;
 			
@@ -308,9 +308,9 @@ public partial class maingame : MonoBehaviour {
 			}
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+25000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+25000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof25k = totcost;
 			
@@ -352,9 +352,9 @@ public partial class maingame : MonoBehaviour {
 		
 		if(herouplayerbuy==2){
 			
-			double bigvar = S.gamechars[heroupsel].passivelevel;
-			double littlevar = S.gamechars[heroupsel].passivelevel+250000;
-			double totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			double fromlevel = S.gamechars[heroupsel].passivelevel;
+			double tolevel = S.gamechars[heroupsel].passivelevel+250000;
+			double totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof250k = totcost;
 			
@@ -371,9 +371,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost250kl");
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+500000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+500000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof500k = totcost;
 
@@ -390,9 +390,9 @@ public partial class maingame : MonoBehaviour {
 				misccon.ShowM("cost500kl");
 			
 			
-			bigvar = S.gamechars[heroupsel].passivelevel;
-			littlevar = S.gamechars[heroupsel].passivelevel+1000000;
-			totcost = ( (littlevar)*(littlevar+1) /2) - (bigvar*(bigvar+1)/2 );
+			fromlevel = S.gamechars[heroupsel].passivelevel;
+			tolevel = S.gamechars[heroupsel].passivelevel+1000000;
+			totcost = ( (tolevel)*(tolevel+1) /2) - (fromlevel*(fromlevel+1)/2 );
 			totcost += S.gamechars[heroupsel].basepassivecost;
 			costof1m = totcost;
 			
@@ -440,10 +440,10 @@ public partial class maingame : MonoBehaviour {
 		
 		misccon2.AddMove("Reset", "fonto",orange, 0, 160, "title", .65f, FLabelAlignment.Center);
 		
-		string ords = values.pn(S.SpentOnheroes*0.9f);
+		string refund = values.pn(S.SpentOnheroes*0.9f);
 		
 		misccon2.AddMove("Send your heroes home, and regain ", "fonto",Color.white, 0, 60, "line0", .4f, FLabelAlignment.Center);
-		misccon2.AddMove(ords+"$", "fonto",Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
+		misccon2.AddMove(refund+"$", "fonto",Color.white, 0, 10, "line1", .4f, FLabelAlignment.Center);
 		
 		
 		misccon2.AddBut("iconx", "iconx", -220, -150, -1, "back", true,.5f,-1,-1);
@@ -532,11 +532,11 @@ public partial class maingame : MonoBehaviour {
 			misccon.ShowM("s1", "Endurance Scale: "+S.gamechars[heroupsel].EndScale);
 			misccon.ShowM("s2", "Luck Scale: "+S.gamechars[heroupsel].LuckScale);
 			
-			List<string> lists = miscfunctions.WordWrap(S.gamechars[heroupsel].infotext, 58);
-			misccon.ShowM("desc2", lists[0]);
+			List<string> lines = miscfunctions.WordWrap(S.gamechars[heroupsel].infotext, 58);
+			misccon.ShowM("desc2", lines[0]);
 				
-			if(lists.Count > 1){
-					misccon.ShowM("desc3", lists[1]);
+			if(lines.Count > 1){
+					misccon.ShowM("desc3", lines[1]);
 			}
 			else{
 					misccon.HideM("desc3");
@@ -644,24 +644,22 @@ public partial class maingame : MonoBehaviour {
 	
 	public UnityEngine.TextAsset GetCharText(string cname){
 		
-		TextAsset tt;
-		do{
-		tt = CharText.Find(x => x.name ==  cname);
-		}while(false);
+		TextAsset sheet;
+		sheet = CharText.Find(x => x.name ==  cname);
 		
-		if(tt != null){
-			return tt;
+		if(sheet != null){
+			return sheet;
 		}
 		
-		tt = Resources.Load<TextAsset>("char/sheet/"+cname);
+		sheet = Resources.Load<TextAsset>("char/sheet/"+cname);
 		
-		if(tt == null){
+		if(sheet == null){
 			Debug.Log("no text: "+cname);
 		}
 		else
-			CharText.Add(tt);
+			CharText.Add(sheet);
 		
-		return tt;
+		return sheet;
 		
 	}
 	
