@@ -441,7 +441,7 @@ public partial class maingame : MonoBehaviour
                     mgamt = mgamt * 2;
                 }
                 AddPopupc("red", (int)mgamt, mstandpos.position);
-                incres.Add(new ToAdd("r0", (double)mg));
+                incres.Add(new ToAdd("r0", mg));
 
             }
             else
@@ -486,8 +486,7 @@ public partial class maingame : MonoBehaviour
         {
             perp = 0;
         }
-        float diff = 254f * (1f - (float)perp) / 2f;
-        float dx = diff;
+        float dx = 254f * (1f - (float)perp) / 2f;
         Vector2 p0 = new Vector2(325 - dx, -220);
         HpCon.SetMPos("hp1", p0);
         HpCon.MoveSize((int)(perp * 254f), 43, "hp1");
@@ -518,8 +517,7 @@ public partial class maingame : MonoBehaviour
         {
             perp = 0;
         }
-        diff = 254f * (1f - (float)perp) / 2f;
-        dx = diff;
+        dx = 254f * (1f - (float)perp) / 2f;
         p0 = new Vector2(playerhpx - dx, -220);
         HpCon.SetMPos("hp0", p0);
         HpCon.MoveSize((int)(perp * 254f), 43, "hp0");
@@ -533,10 +531,9 @@ public partial class maingame : MonoBehaviour
             }
             else
             {
-                Color cx = Color.white;
                 string dsp = "Nexus - " + values.pn(S.nexushp) + " HP";
                 HpCon.SetMoveText("ptitle", dsp);
-                HpCon.setMcolor("ptitle", cx);
+                HpCon.setMcolor("ptitle", Color.white);
             }
 
         }
@@ -1064,8 +1061,7 @@ public partial class maingame : MonoBehaviour
         }
         SkillTick();
         S.simmode = true;
-        int savecp;
-        savecp = S.curlevel;
+        int savecp = S.curlevel;
         S.curlevel = S.maxlevelever;
         S.NewMonsterHp();
         double amtdps = S.AllDps(true);
@@ -1090,8 +1086,7 @@ public partial class maingame : MonoBehaviour
             S.resource0 = 0;
         }
 
-        int mkt;
-        mkt = (int)mk;
+        int mkt = (int)mk;
 
         if (mkt > 0 && S.curlevel >= S.tounlockdp)
         {
@@ -1111,9 +1106,8 @@ public partial class maingame : MonoBehaviour
         mk = amt.TotalSeconds / timekill;
         mk = mk / 2;
         mv = S.AddMKill(true);
-        double tmk;
         
-        tmk = mk;
+        double tmk = mk;
         levelfromsaveload = 0;
         int curs = S.curlevel;
         while (tmk > 0)
@@ -1168,10 +1162,10 @@ public partial class maingame : MonoBehaviour
         if (S.dpforever > 0)
         {
 
-            S.tounlockdp = (int)(((float)S.maxlevelever) * .85f);
+            S.tounlockdp = (int)(S.maxlevelever * .85f);
             if (S.maxlevelever > 1000)
             {
-                S.tounlockdp = (int)(((float)S.maxlevelever) * .9f);
+                S.tounlockdp = (int)(S.maxlevelever * .9f);
             }
         }
         if (S.tounlockdp < 5)
