@@ -371,13 +371,13 @@ public partial class maingame : MonoBehaviour
         S.NewMonsterHp();
         if (!S.simmode)
         {
-            int tm;
+            int nextmonster;
             do
             {
-                tm = UnityEngine.Random.Range(0, monsters.Count);
+                nextmonster = UnityEngine.Random.Range(0, monsters.Count);
             }
-            while (tm == activemonster);
-            activemonster = tm;
+            while (nextmonster == activemonster);
+            activemonster = nextmonster;
             if (forcemonster > -1)
             {
                 activemonster = forcemonster;
@@ -969,16 +969,16 @@ public partial class maingame : MonoBehaviour
                         }
                         break;
                     case "hero":
-                        ichar tx = S.gamechars.Find(x => x.internalname == bws[1]);
-                        tx.isbought = bool.Parse(bws[2]);
-                        tx.passivelevel = int.Parse(bws[3]);
-                        tx.activecdremain = int.Parse(bws[4]);
-                        tx.gearlevel = double.Parse(bws[5]);
-                        tx.spentonpassive = double.Parse(bws[6]);
-                        tx.salvelevel = int.Parse(bws[7]);
-                        if (tx.passivelevel > tx.maxpassivelevel)
+                        ichar hero = S.gamechars.Find(x => x.internalname == bws[1]);
+                        hero.isbought = bool.Parse(bws[2]);
+                        hero.passivelevel = int.Parse(bws[3]);
+                        hero.activecdremain = int.Parse(bws[4]);
+                        hero.gearlevel = double.Parse(bws[5]);
+                        hero.spentonpassive = double.Parse(bws[6]);
+                        hero.salvelevel = int.Parse(bws[7]);
+                        if (hero.passivelevel > hero.maxpassivelevel)
                         {
-                            tx.passivelevel = tx.maxpassivelevel;
+                            hero.passivelevel = hero.maxpassivelevel;
                         }
                         break;
                     case "part":
@@ -1003,17 +1003,17 @@ public partial class maingame : MonoBehaviour
                         }
                         break;
                     case "startdate":
-                        S.startdate = (bws[1]);
+                        S.startdate = bws[1];
                         break;
                     case "date":
-                        string ax = bws[1].Replace("_", " ");
-                        ax = ax.Replace("*", ":");
-                        S.lastsavedate = (ax);
+                        string date = bws[1].Replace("_", " ");
+                        date = date.Replace("*", ":");
+                        S.lastsavedate = date;
                         break;
                 }
 
             }
-            DateTime tx1 = DateTime.Parse(S.lastsavedate);
+            DateTime lastdate = DateTime.Parse(S.lastsavedate);
         }
         catch
         {
