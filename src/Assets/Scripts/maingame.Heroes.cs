@@ -74,9 +74,9 @@ public partial class maingame : MonoBehaviour {
                         }
                         skillbar.SetMoveText("cd" + i, S.gamechars[S.activechars[i]].activetextcd);
 
-                        usedskill z = skillsup.Find(y => y.name == S.gamechars[S.activechars[i]].internalname);
-                        if (z != null) {
-                            string temptext = S.gamechars[S.activechars[i]].activename + "(" + z.activeseconds + ")";
+                        usedskill running = skillsup.Find(y => y.name == S.gamechars[S.activechars[i]].internalname);
+                        if (running != null) {
+                            string temptext = S.gamechars[S.activechars[i]].activename + "(" + running.activeseconds + ")";
                             skillbar.SetButtonText("ab" + i,temptext );
                         } else {
                             skillbar.SetButtonText("ab" + i, S.gamechars[S.activechars[i]].activename);
@@ -96,10 +96,10 @@ public partial class maingame : MonoBehaviour {
             u.transform.parent.gameObject.SetActive(false);
         }
         for (int i = 0; i < S.activechars.Count; i++) {
-            igchar2 z = shownchars.Find(x => x.mychartype == S.gamechars[S.activechars[i]].internalname);
-            z.transform.parent.gameObject.SetActive(true);
-            z.NewMapFall(herostandspot[i].position);
-            z.heroturnon();
+            igchar2 hero = shownchars.Find(x => x.mychartype == S.gamechars[S.activechars[i]].internalname);
+            hero.transform.parent.gameObject.SetActive(true);
+            hero.NewMapFall(herostandspot[i].position);
+            hero.heroturnon();
         }
         for (int z = 0; z < 4; z++) {
             if (z < S.activechars.Count) {
@@ -116,8 +116,8 @@ public partial class maingame : MonoBehaviour {
     }
 
     public bool hasskill(string name) {
-        usedskill z = skillsup.Find(x => x.name == name);
-        if (z != null) { return true; }
+        usedskill found = skillsup.Find(x => x.name == name);
+        if (found != null) { return true; }
         return false;
     }
     public void useskill(ichar source) {
@@ -143,11 +143,11 @@ public partial class maingame : MonoBehaviour {
                 popupcon.AddPop(source.ActiveTextBasic, "fonto", Color.green, 0, -265, 120, 0.325f, false, false, false);
             }
             if (source.internalname == "amadeo") { ammultiskill = 2; } else {
-                int ekat = 0;
-                ichar aa = S.gamechars.Find(x => x.internalname == "amadeo");
-                if (aa.isbought) { ekat += aa.passivelevel; }
-                if (S.nexushelditems.Contains(1008)) { ekat += 5; }
-                skillsup.Add(new usedskill(source.internalname, (source.activedur+ekat) * ammultiskill));
+                int extradur = 0;
+                ichar amadeo = S.gamechars.Find(x => x.internalname == "amadeo");
+                if (amadeo.isbought) { extradur += amadeo.passivelevel; }
+                if (S.nexushelditems.Contains(1008)) { extradur += 5; }
+                skillsup.Add(new usedskill(source.internalname, (source.activedur+extradur) * ammultiskill));
                 if (source.internalname == "seb") { S.NewMonsterHp(); }
                 ammultiskill = 1;
             }
