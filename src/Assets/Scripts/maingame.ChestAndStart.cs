@@ -9,9 +9,9 @@ public partial class maingame : MonoBehaviour {
 		
 		for(int x=1; x<S.wtodrop.Count; x++){
 			if(S.wtodrop[x]>=1000){
-				int hell=S.wtodrop[0];
+				int swap=S.wtodrop[0];
 				S.wtodrop[0]=S.wtodrop[x];
-				S.wtodrop[x]=hell;
+				S.wtodrop[x]=swap;
 				break;
 			}
 		}
@@ -40,8 +40,8 @@ public partial class maingame : MonoBehaviour {
 		itemsfound++;
 		tempitemname="";
 		itemdropped = S.wtodrop[0];
-		double xxitem = values.GetItemDmg (S.wtodrop [0]);
-		string geartext = " +"+values.pn(xxitem,false)+" Attack!";
+		double itemdmg = values.GetItemDmg (S.wtodrop [0]);
+		string geartext = " +"+values.pn(itemdmg,false)+" Attack!";
 		switch(S.wtodrop[0]){
 		case -4:
 			values.mm.AddReward(-4, false);
@@ -321,11 +321,11 @@ public partial class maingame : MonoBehaviour {
 				}
 		}
 		if(fastmode){
-			usedskill xxx = sumofall.Find(delegate(usedskill x){ return x.name==tempitemname;});
-			if(xxx==null){
+			usedskill tally = sumofall.Find(delegate(usedskill x){ return x.name==tempitemname;});
+			if(tally==null){
 				sumofall.Add(new usedskill(tempitemname,1));
 			}else{
-				xxx.activeseconds+=1;
+				tally.activeseconds+=1;
 			}
 		}
 		S.wtodrop.RemoveAt(0);
@@ -337,13 +337,13 @@ public partial class maingame : MonoBehaviour {
 				rcycletimer=0;
 				popupbackercon.ClearPopUp();
 				chestitemtext.Clear();
-				string zzz = "Items: ";
+				string summary = "Items: ";
 				for(int x=0; x<sumofall.Count; x++){
-					zzz+=sumofall[x].name+"("+sumofall[x].activeseconds+") ";
+					summary+=sumofall[x].name+"("+sumofall[x].activeseconds+") ";
 					if(x==3 || x==7 || x==11 || x==15 || x==sumofall.Count-1){
-						chestitemtext.Add(zzz);
+						chestitemtext.Add(summary);
 						AddReward(-51,false);
-						zzz="Items: ";
+						summary="Items: ";
 					}
 				}
 		}
