@@ -391,84 +391,84 @@ public partial class maingame : MonoBehaviour {
 			Debug.Log("zero heroes?");
 			return;
 		}
-		ichar yyy = bh[Random.Range(0,bh.Count)];
+		ichar taker = bh[Random.Range(0,bh.Count)];
 		if(itier==500){
-			yyy.gearlevel*=2;
+			taker.gearlevel*=2;
 		}else{
-			double xxitem = values.GetItemDmg (S.wtodrop [0]);
-			yyy.gearlevel += xxitem;
+			double itemdmg = values.GetItemDmg (S.wtodrop [0]);
+			taker.gearlevel += itemdmg;
 		}
 		if(fastmode){
 			return;
 		}
 		if(bh.Count<=2){
-			chestitemtext.Add(yyy.displayname+" took the "+source+".");
+			chestitemtext.Add(taker.displayname+" took the "+source+".");
 			AddReward(-31, false);
 			return;
 		}
-		bh.Remove(yyy);
-		int xxt = UnityEngine.Random.Range(0, 20);
-		ichar xx = bh[Random.Range(0,bh.Count)];
-		switch(xxt){
+		bh.Remove(taker);
+		int story = UnityEngine.Random.Range(0, 20);
+		ichar other = bh[Random.Range(0,bh.Count)];
+		switch(story){
 		case 0:
-			chestitemtext.Add(yyy.displayname+" took the "+source+".");
+			chestitemtext.Add(taker.displayname+" took the "+source+".");
 			break;
 		case 1:
-			chestitemtext.Add(xx.displayname+" gave the "+source+" to "+yyy.displayname+", hoping it would improve their friendship.");
+			chestitemtext.Add(other.displayname+" gave the "+source+" to "+taker.displayname+", hoping it would improve their friendship.");
 			break;
 		case 2:
-			chestitemtext.Add(yyy.displayname+" grabbed the "+source+" while nobody was looking.");
+			chestitemtext.Add(taker.displayname+" grabbed the "+source+" while nobody was looking.");
 			break;
 		case 3:
-			chestitemtext.Add("After some debate, the group gave the "+source+" to "+yyy.displayname+".");
+			chestitemtext.Add("After some debate, the group gave the "+source+" to "+taker.displayname+".");
 			break;
 		case 4:
-			chestitemtext.Add(yyy.displayname+" snatched up the "+source+" while everyone was fighting a monster.");
+			chestitemtext.Add(taker.displayname+" snatched up the "+source+" while everyone was fighting a monster.");
 			break;
 		case 5:
-			chestitemtext.Add(xx.displayname+" almost picked up the "+source+", but "+yyy.displayname+" stole it away.");
+			chestitemtext.Add(other.displayname+" almost picked up the "+source+", but "+taker.displayname+" stole it away.");
 			break;
 		case 6:
-			chestitemtext.Add(xx.displayname+" misplaced the "+source+", but "+yyy.displayname+" found it later.");
+			chestitemtext.Add(other.displayname+" misplaced the "+source+", but "+taker.displayname+" found it later.");
 			break;
 		case 7:
-			chestitemtext.Add("While everyone was looking to the Nexus for help, "+yyy.displayname+" grabbed the "+source+".");
+			chestitemtext.Add("While everyone was looking to the Nexus for help, "+taker.displayname+" grabbed the "+source+".");
 			break;
 		case 8:
-			chestitemtext.Add(xx.displayname+" stole the "+source+" and gave it to "+yyy.displayname+", "+xx.pns[0]+" best friend in the world.");
+			chestitemtext.Add(other.displayname+" stole the "+source+" and gave it to "+taker.displayname+", "+other.pns[0]+" best friend in the world.");
 			break;
 		case 9:
-			chestitemtext.Add(xx.displayname+" and "+yyy.displayname+" fought over the "+source+", and "+yyy.displayname+" won.");
+			chestitemtext.Add(other.displayname+" and "+taker.displayname+" fought over the "+source+", and "+taker.displayname+" won.");
 			break;
 		case 10:
-			chestitemtext.Add(yyy.displayname+" promised "+xx.displayname+" a favor later if "+xx.pns[1]+" let "+yyy.pns[2]+" have the "+source+".");
+			chestitemtext.Add(taker.displayname+" promised "+other.displayname+" a favor later if "+other.pns[1]+" let "+taker.pns[2]+" have the "+source+".");
 			break;
 		case 11:
-			chestitemtext.Add(yyy.displayname+" and "+xx.displayname+" flipped a coin for the "+source+", and "+yyy.displayname+" won.");
+			chestitemtext.Add(taker.displayname+" and "+other.displayname+" flipped a coin for the "+source+", and "+taker.displayname+" won.");
 			break;
 		case 12:
-			chestitemtext.Add(xx.displayname+" gave "+yyy.displayname+" the "+source+" to cheer "+yyy.pns[2]+" up.");
+			chestitemtext.Add(other.displayname+" gave "+taker.displayname+" the "+source+" to cheer "+taker.pns[2]+" up.");
 			break;
 		case 13:
-			chestitemtext.Add(yyy.displayname+" pretended to cry so that "+xx.displayname+" would give "+yyy.pns[2]+" the "+source+".");
+			chestitemtext.Add(taker.displayname+" pretended to cry so that "+other.displayname+" would give "+taker.pns[2]+" the "+source+".");
 			break;
 		case 14:
-			chestitemtext.Add(yyy.displayname+" claimed there was a huge monster attacking, then grabbed the "+source+".");
+			chestitemtext.Add(taker.displayname+" claimed there was a huge monster attacking, then grabbed the "+source+".");
 			break;
 		case 15:
-			chestitemtext.Add(xx.displayname+" gave "+yyy.displayname+" the "+source+" to pay off "+xx.pns[0]+" debts.");
+			chestitemtext.Add(other.displayname+" gave "+taker.displayname+" the "+source+" to pay off "+other.pns[0]+" debts.");
 			break;
 		case 16:
-			chestitemtext.Add(xx.displayname+" grabbed the "+source+", but "+yyy.displayname+" bit "+xx.pns[0]+" hand and took it for "+yyy.pns[3]+".");
+			chestitemtext.Add(other.displayname+" grabbed the "+source+", but "+taker.displayname+" bit "+other.pns[0]+" hand and took it for "+taker.pns[3]+".");
 			break;
 		case 17:
-			chestitemtext.Add(yyy.displayname+" put "+xx.displayname+" in a headlock until "+xx.pns[1]+" handed over the "+source+".");
+			chestitemtext.Add(taker.displayname+" put "+other.displayname+" in a headlock until "+other.pns[1]+" handed over the "+source+".");
 			break;
 		case 18:
-			chestitemtext.Add(xx.displayname+" distracted everyone while "+yyy.displayname+" smuggled away the "+source+".");
+			chestitemtext.Add(other.displayname+" distracted everyone while "+taker.displayname+" smuggled away the "+source+".");
 			break;
 		case 19:
-			chestitemtext.Add(yyy.displayname+" told everyone "+yyy.pns[1]+" needed the "+source+" for "+yyy.pns[0]+" sick friend.");
+			chestitemtext.Add(taker.displayname+" told everyone "+taker.pns[1]+" needed the "+source+" for "+taker.pns[0]+" sick friend.");
 			break;
 		}
 		AddReward(-31, false);
