@@ -474,25 +474,25 @@ public partial class maingame : MonoBehaviour {
 		AddReward(-31, false);
 	}
 	void Lootsplode(string type){
-		Sprite xyz = chestspr.Find (delegate(Sprite x){ return x.name == type;});
-		if(xyz==null){
+		Sprite spr = chestspr.Find (delegate(Sprite x){ return x.name == type;});
+		if(spr==null){
 			Debug.Log("could not find: "+type);
 			return;
 		}
-		chestbounce yyy = chestitems.Find (delegate(chestbounce x){ return !x.isactive;});
-		if(yyy==null){
+		chestbounce bounce = chestitems.Find (delegate(chestbounce x){ return !x.isactive;});
+		if(bounce==null){
 			return;
 		}
-		yyy.spbody.sprite=xyz;
-		yyy.TurnOn(chestbody.transform.position);
+		bounce.spbody.sprite=spr;
+		bounce.TurnOn(chestbody.transform.position);
 	}
 	void AddPopupc(string type, int count, Vector3 pos){
 		for(int i=0;i<count;i++){
-			cbounce yyy = gemitems.Find (delegate(cbounce x){ return !x.isactive && x.mytype==type;});
-			if(yyy==null){
+			cbounce bounce = gemitems.Find (delegate(cbounce x){ return !x.isactive && x.mytype==type;});
+			if(bounce==null){
 				return;
 			}
-			yyy.TurnOn(pos);
+			bounce.TurnOn(pos);
 		}
 	}
 	public Vector3 UpperRes {
@@ -703,13 +703,13 @@ public partial class maingame : MonoBehaviour {
 		popupbackercon.HideAll();
 
 		skillbar = new FCon (true);
-		int yyx = 130;
-		skillbar.AddMove("Abilities", "fonto",Color.yellow, -625, yyx+60, "title", 0.35f, FLabelAlignment.Left);
+		int rowy = 130;
+		skillbar.AddMove("Abilities", "fonto",Color.yellow, -625, rowy+60, "title", 0.35f, FLabelAlignment.Left);
 		for(int x=0; x<4; x++){
-			skillbar.AddBut("iconellen", "iconellen", -590, yyx, -1, "ab"+x, true, 0.2f);
+			skillbar.AddBut("iconellen", "iconellen", -590, rowy, -1, "ab"+x, true, 0.2f);
 			skillbar.AddButText(false, "Title", "fonto",Color.green,FLabelAlignment.Left,40,20,0.3f);
-			skillbar.AddMove("white", "fonto", Color.red, -555, yyx-15,"cd"+x,0.3f,FLabelAlignment.Left);
-			yyx-=80;
+			skillbar.AddMove("white", "fonto", Color.red, -555, rowy-15,"cd"+x,0.3f,FLabelAlignment.Left);
+			rowy-=80;
 		}
 		FutileAspect.SetDefaults ();
 
@@ -736,9 +736,9 @@ public partial class maingame : MonoBehaviour {
 		popupcon2.ToFront();
 		popupcon.ToFront();
 		if (!Application.isEditor) {
-				string zzz = PlayerPrefs.GetString ("save");
-				if (zzz.Length > 10) {
-						LoadFromString (zzz, false);
+				string saved = PlayerPrefs.GetString ("save");
+				if (saved.Length > 10) {
+						LoadFromString (saved, false);
 				} else {
 						popupcon.ClearPopUp();
 						openhelp(0);
