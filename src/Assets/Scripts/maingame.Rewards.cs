@@ -531,9 +531,9 @@ public partial class maingame : MonoBehaviour
 		}
 		S.dpforever++;
 		extracon = string.Empty;
-		double altval = S.dpcalc;
-		S.r1earnedall += altval;
-		S.chargestone += altval;
+		double gained = S.dpcalc;
+		S.r1earnedall += gained;
+		S.chargestone += gained;
 
 		S.wdroppedthisround = 0;
 		S.wdroptimer = UnityEngine.Random.Range(5f,15f);
@@ -672,11 +672,11 @@ public partial class maingame : MonoBehaviour
 		}
 		createhelp ();
 		helpcon.SetMoveText("title", title, true);
-		List<string> curter = miscfunctions.WordWrap(text, 48);
+		List<string> wrapped = miscfunctions.WordWrap(text, 48);
 		for (int i = 0; i < 5; i++)
 		{
-			if (i < curter.Count){
-				helpcon.SetMoveText("line" + i, curter[i], true);
+			if (i < wrapped.Count){
+				helpcon.SetMoveText("line" + i, wrapped[i], true);
 			}else{
 				helpcon.HideM("line" + i);
 			}
