@@ -9,9 +9,9 @@ public partial class maingame : MonoBehaviour {
 		
 		for(int x=1; x<S.wtodrop.Count; x++){
 			if(S.wtodrop[x]>=1000){
-				int hell=S.wtodrop[0];
+				int swap=S.wtodrop[0];
 				S.wtodrop[0]=S.wtodrop[x];
-				S.wtodrop[x]=hell;
+				S.wtodrop[x]=swap;
 				break;
 			}
 		}
@@ -40,8 +40,8 @@ public partial class maingame : MonoBehaviour {
 		itemsfound++;
 		tempitemname="";
 		itemdropped = S.wtodrop[0];
-		double xxitem = values.GetItemDmg (S.wtodrop [0]);
-		string geartext = " +"+values.pn(xxitem,false)+" Attack!";
+		double itemdmg = values.GetItemDmg (S.wtodrop [0]);
+		string geartext = " +"+values.pn(itemdmg,false)+" Attack!";
 		switch(S.wtodrop[0]){
 		case -4:
 			values.mm.AddReward(-4, false);
@@ -321,11 +321,11 @@ public partial class maingame : MonoBehaviour {
 				}
 		}
 		if(fastmode){
-			usedskill xxx = sumofall.Find(delegate(usedskill x){ return x.name==tempitemname;});
-			if(xxx==null){
+			usedskill tally = sumofall.Find(delegate(usedskill x){ return x.name==tempitemname;});
+			if(tally==null){
 				sumofall.Add(new usedskill(tempitemname,1));
 			}else{
-				xxx.activeseconds+=1;
+				tally.activeseconds+=1;
 			}
 		}
 		S.wtodrop.RemoveAt(0);
@@ -337,13 +337,13 @@ public partial class maingame : MonoBehaviour {
 				rcycletimer=0;
 				popupbackercon.ClearPopUp();
 				chestitemtext.Clear();
-				string zzz = "Items: ";
+				string summary = "Items: ";
 				for(int x=0; x<sumofall.Count; x++){
-					zzz+=sumofall[x].name+"("+sumofall[x].activeseconds+") ";
+					summary+=sumofall[x].name+"("+sumofall[x].activeseconds+") ";
 					if(x==3 || x==7 || x==11 || x==15 || x==sumofall.Count-1){
-						chestitemtext.Add(zzz);
+						chestitemtext.Add(summary);
 						AddReward(-51,false);
-						zzz="Items: ";
+						summary="Items: ";
 					}
 				}
 		}
@@ -391,108 +391,108 @@ public partial class maingame : MonoBehaviour {
 			Debug.Log("zero heroes?");
 			return;
 		}
-		ichar yyy = bh[Random.Range(0,bh.Count)];
+		ichar taker = bh[Random.Range(0,bh.Count)];
 		if(itier==500){
-			yyy.gearlevel*=2;
+			taker.gearlevel*=2;
 		}else{
-			double xxitem = values.GetItemDmg (S.wtodrop [0]);
-			yyy.gearlevel += xxitem;
+			double itemdmg = values.GetItemDmg (S.wtodrop [0]);
+			taker.gearlevel += itemdmg;
 		}
 		if(fastmode){
 			return;
 		}
 		if(bh.Count<=2){
-			chestitemtext.Add(yyy.displayname+" took the "+source+".");
+			chestitemtext.Add(taker.displayname+" took the "+source+".");
 			AddReward(-31, false);
 			return;
 		}
-		bh.Remove(yyy);
-		int xxt = UnityEngine.Random.Range(0, 20);
-		ichar xx = bh[Random.Range(0,bh.Count)];
-		switch(xxt){
+		bh.Remove(taker);
+		int story = UnityEngine.Random.Range(0, 20);
+		ichar other = bh[Random.Range(0,bh.Count)];
+		switch(story){
 		case 0:
-			chestitemtext.Add(yyy.displayname+" took the "+source+".");
+			chestitemtext.Add(taker.displayname+" took the "+source+".");
 			break;
 		case 1:
-			chestitemtext.Add(xx.displayname+" gave the "+source+" to "+yyy.displayname+", hoping it would improve their friendship.");
+			chestitemtext.Add(other.displayname+" gave the "+source+" to "+taker.displayname+", hoping it would improve their friendship.");
 			break;
 		case 2:
-			chestitemtext.Add(yyy.displayname+" grabbed the "+source+" while nobody was looking.");
+			chestitemtext.Add(taker.displayname+" grabbed the "+source+" while nobody was looking.");
 			break;
 		case 3:
-			chestitemtext.Add("After some debate, the group gave the "+source+" to "+yyy.displayname+".");
+			chestitemtext.Add("After some debate, the group gave the "+source+" to "+taker.displayname+".");
 			break;
 		case 4:
-			chestitemtext.Add(yyy.displayname+" snatched up the "+source+" while everyone was fighting a monster.");
+			chestitemtext.Add(taker.displayname+" snatched up the "+source+" while everyone was fighting a monster.");
 			break;
 		case 5:
-			chestitemtext.Add(xx.displayname+" almost picked up the "+source+", but "+yyy.displayname+" stole it away.");
+			chestitemtext.Add(other.displayname+" almost picked up the "+source+", but "+taker.displayname+" stole it away.");
 			break;
 		case 6:
-			chestitemtext.Add(xx.displayname+" misplaced the "+source+", but "+yyy.displayname+" found it later.");
+			chestitemtext.Add(other.displayname+" misplaced the "+source+", but "+taker.displayname+" found it later.");
 			break;
 		case 7:
-			chestitemtext.Add("While everyone was looking to the Nexus for help, "+yyy.displayname+" grabbed the "+source+".");
+			chestitemtext.Add("While everyone was looking to the Nexus for help, "+taker.displayname+" grabbed the "+source+".");
 			break;
 		case 8:
-			chestitemtext.Add(xx.displayname+" stole the "+source+" and gave it to "+yyy.displayname+", "+xx.pns[0]+" best friend in the world.");
+			chestitemtext.Add(other.displayname+" stole the "+source+" and gave it to "+taker.displayname+", "+other.pns[0]+" best friend in the world.");
 			break;
 		case 9:
-			chestitemtext.Add(xx.displayname+" and "+yyy.displayname+" fought over the "+source+", and "+yyy.displayname+" won.");
+			chestitemtext.Add(other.displayname+" and "+taker.displayname+" fought over the "+source+", and "+taker.displayname+" won.");
 			break;
 		case 10:
-			chestitemtext.Add(yyy.displayname+" promised "+xx.displayname+" a favor later if "+xx.pns[1]+" let "+yyy.pns[2]+" have the "+source+".");
+			chestitemtext.Add(taker.displayname+" promised "+other.displayname+" a favor later if "+other.pns[1]+" let "+taker.pns[2]+" have the "+source+".");
 			break;
 		case 11:
-			chestitemtext.Add(yyy.displayname+" and "+xx.displayname+" flipped a coin for the "+source+", and "+yyy.displayname+" won.");
+			chestitemtext.Add(taker.displayname+" and "+other.displayname+" flipped a coin for the "+source+", and "+taker.displayname+" won.");
 			break;
 		case 12:
-			chestitemtext.Add(xx.displayname+" gave "+yyy.displayname+" the "+source+" to cheer "+yyy.pns[2]+" up.");
+			chestitemtext.Add(other.displayname+" gave "+taker.displayname+" the "+source+" to cheer "+taker.pns[2]+" up.");
 			break;
 		case 13:
-			chestitemtext.Add(yyy.displayname+" pretended to cry so that "+xx.displayname+" would give "+yyy.pns[2]+" the "+source+".");
+			chestitemtext.Add(taker.displayname+" pretended to cry so that "+other.displayname+" would give "+taker.pns[2]+" the "+source+".");
 			break;
 		case 14:
-			chestitemtext.Add(yyy.displayname+" claimed there was a huge monster attacking, then grabbed the "+source+".");
+			chestitemtext.Add(taker.displayname+" claimed there was a huge monster attacking, then grabbed the "+source+".");
 			break;
 		case 15:
-			chestitemtext.Add(xx.displayname+" gave "+yyy.displayname+" the "+source+" to pay off "+xx.pns[0]+" debts.");
+			chestitemtext.Add(other.displayname+" gave "+taker.displayname+" the "+source+" to pay off "+other.pns[0]+" debts.");
 			break;
 		case 16:
-			chestitemtext.Add(xx.displayname+" grabbed the "+source+", but "+yyy.displayname+" bit "+xx.pns[0]+" hand and took it for "+yyy.pns[3]+".");
+			chestitemtext.Add(other.displayname+" grabbed the "+source+", but "+taker.displayname+" bit "+other.pns[0]+" hand and took it for "+taker.pns[3]+".");
 			break;
 		case 17:
-			chestitemtext.Add(yyy.displayname+" put "+xx.displayname+" in a headlock until "+xx.pns[1]+" handed over the "+source+".");
+			chestitemtext.Add(taker.displayname+" put "+other.displayname+" in a headlock until "+other.pns[1]+" handed over the "+source+".");
 			break;
 		case 18:
-			chestitemtext.Add(xx.displayname+" distracted everyone while "+yyy.displayname+" smuggled away the "+source+".");
+			chestitemtext.Add(other.displayname+" distracted everyone while "+taker.displayname+" smuggled away the "+source+".");
 			break;
 		case 19:
-			chestitemtext.Add(yyy.displayname+" told everyone "+yyy.pns[1]+" needed the "+source+" for "+yyy.pns[0]+" sick friend.");
+			chestitemtext.Add(taker.displayname+" told everyone "+taker.pns[1]+" needed the "+source+" for "+taker.pns[0]+" sick friend.");
 			break;
 		}
 		AddReward(-31, false);
 	}
 	void Lootsplode(string type){
-		Sprite xyz = chestspr.Find (delegate(Sprite x){ return x.name == type;});
-		if(xyz==null){
+		Sprite spr = chestspr.Find (delegate(Sprite x){ return x.name == type;});
+		if(spr==null){
 			Debug.Log("could not find: "+type);
 			return;
 		}
-		chestbounce yyy = chestitems.Find (delegate(chestbounce x){ return !x.isactive;});
-		if(yyy==null){
+		chestbounce bounce = chestitems.Find (delegate(chestbounce x){ return !x.isactive;});
+		if(bounce==null){
 			return;
 		}
-		yyy.spbody.sprite=xyz;
-		yyy.TurnOn(chestbody.transform.position);
+		bounce.spbody.sprite=spr;
+		bounce.TurnOn(chestbody.transform.position);
 	}
 	void AddPopupc(string type, int count, Vector3 pos){
 		for(int i=0;i<count;i++){
-			cbounce yyy = gemitems.Find (delegate(cbounce x){ return !x.isactive && x.mytype==type;});
-			if(yyy==null){
+			cbounce bounce = gemitems.Find (delegate(cbounce x){ return !x.isactive && x.mytype==type;});
+			if(bounce==null){
 				return;
 			}
-			yyy.TurnOn(pos);
+			bounce.TurnOn(pos);
 		}
 	}
 	public Vector3 UpperRes {
@@ -703,13 +703,13 @@ public partial class maingame : MonoBehaviour {
 		popupbackercon.HideAll();
 
 		skillbar = new FCon (true);
-		int yyx = 130;
-		skillbar.AddMove("Abilities", "fonto",Color.yellow, -625, yyx+60, "title", 0.35f, FLabelAlignment.Left);
+		int rowy = 130;
+		skillbar.AddMove("Abilities", "fonto",Color.yellow, -625, rowy+60, "title", 0.35f, FLabelAlignment.Left);
 		for(int x=0; x<4; x++){
-			skillbar.AddBut("iconellen", "iconellen", -590, yyx, -1, "ab"+x, true, 0.2f);
+			skillbar.AddBut("iconellen", "iconellen", -590, rowy, -1, "ab"+x, true, 0.2f);
 			skillbar.AddButText(false, "Title", "fonto",Color.green,FLabelAlignment.Left,40,20,0.3f);
-			skillbar.AddMove("white", "fonto", Color.red, -555, yyx-15,"cd"+x,0.3f,FLabelAlignment.Left);
-			yyx-=80;
+			skillbar.AddMove("white", "fonto", Color.red, -555, rowy-15,"cd"+x,0.3f,FLabelAlignment.Left);
+			rowy-=80;
 		}
 		FutileAspect.SetDefaults ();
 
@@ -736,9 +736,9 @@ public partial class maingame : MonoBehaviour {
 		popupcon2.ToFront();
 		popupcon.ToFront();
 		if (!Application.isEditor) {
-				string zzz = PlayerPrefs.GetString ("save");
-				if (zzz.Length > 10) {
-						LoadFromString (zzz, false);
+				string saved = PlayerPrefs.GetString ("save");
+				if (saved.Length > 10) {
+						LoadFromString (saved, false);
 				} else {
 						popupcon.ClearPopUp();
 						openhelp(0);
