@@ -36,27 +36,23 @@ public class ichar
     {
         if (id == 0)
         {
-            ichar x = this;
-            List<string> list = new List<string>()
+            pns = new List<string>()
             {
                 "his",
                 "he",
                 "him",
                 "himself"
             };
-            x.pns = list;
         }
         else
         {
-            ichar y = this;
-            List<string> list = new List<string>()
+            pns = new List<string>()
             {
                 "her",
                 "she",
                 "her",
                 "herself"
             };
-            y.pns = list;
         }
     }
 
@@ -68,17 +64,17 @@ public class ichar
             {
                 return activetext.Replace("%v", activedur.ToString()) + activetextmaxcdtext;
             }
-            int num = activedur;
-            ichar c = values.mm.S.gamechars.Find(x => x.internalname == "amadeo");
-            if (c.isbought)
+            int dur = activedur;
+            ichar amadeo = values.mm.S.gamechars.Find(x => x.internalname == "amadeo");
+            if (amadeo.isbought)
             {
-                num += c.passivelevel;
+                dur += amadeo.passivelevel;
             }
             if (values.mm.S.nexushelditems.Contains(1008))
             {
-                num += 5;
+                dur += 5;
             }
-            return activetext.Replace("%v", num.ToString());
+            return activetext.Replace("%v", dur.ToString());
         }
     }
 
@@ -90,17 +86,17 @@ public class ichar
             {
                 return activetext.Replace("%v", activedur.ToString()) + activetextmaxcdtext;
             }
-            int num = activedur;
-            ichar c = values.mm.S.gamechars.Find(x => x.internalname == "amadeo");
-            if (c.isbought)
+            int dur = activedur;
+            ichar amadeo = values.mm.S.gamechars.Find(x => x.internalname == "amadeo");
+            if (amadeo.isbought)
             {
-                num += c.passivelevel;
+                dur += amadeo.passivelevel;
             }
             if (values.mm.S.nexushelditems.Contains(1008))
             {
-                num += 5;
+                dur += 5;
             }
-            return activetext.Replace("%v", num.ToString()) + activetextmaxcdtext;
+            return activetext.Replace("%v", dur.ToString()) + activetextmaxcdtext;
         }
     }
 
@@ -132,17 +128,17 @@ public class ichar
     {
         get
         {
-            int num = this.activecdmax;
-            ichar c = values.mm.S.gamechars.Find(x => x.internalname == "ludendi");
-            if (c.isbought)
+            int cd = activecdmax;
+            ichar ludendi = values.mm.S.gamechars.Find(x => x.internalname == "ludendi");
+            if (ludendi.isbought)
             {
-                num -= (int)((double)c.passivelevel * c.passiveperlevel);
+                cd -= (int)(ludendi.passivelevel * ludendi.passiveperlevel);
             }
-            if (num < 300)
+            if (cd < 300)
             {
-                num = 300;
+                cd = 300;
             }
-            return num;
+            return cd;
         }
     }
 
@@ -205,12 +201,12 @@ public class ichar
             {
                 return passivetext;
             }
-            int num = this.passivetext.IndexOf("%v");
-            num += 3;
-            string str = this.passivetext.Insert(num, " (per level)");
-            if (!this.passivetext.Contains("%v%"))
+            int insertat = passivetext.IndexOf("%v");
+            insertat += 3;
+            string str = passivetext.Insert(insertat, " (per level)");
+            if (!passivetext.Contains("%v%"))
             {
-                str = this.passivetext.Insert(num, "(per level)");
+                str = passivetext.Insert(insertat, "(per level)");
             }
             if (internalname == "cereth")
             {
@@ -250,7 +246,7 @@ public class ichar
             }
             if (internalname == "ludendi")
             {
-                return "All ability cooldowns reduced by " + (int)(this.passiveperlevel * this.passivelevel) + " seconds (min 5m).";
+                return "All ability cooldowns reduced by " + (int)(passiveperlevel * passivelevel) + " seconds (min 5m).";
             }
             if (internalname == "aliceh")
             {
@@ -270,8 +266,8 @@ public class ichar
             {
                 return displayname;
             }
-            double num = (gearlevel - 1.0) * DmgText;
-            return displayname + " (" + values.pn(Math.Round(num, 0), false) + " Attack)";
+            double attack = (gearlevel - 1.0) * DmgText;
+            return displayname + " (" + values.pn(Math.Round(attack, 0), false) + " Attack)";
         }
     }
 
@@ -283,18 +279,18 @@ public class ichar
             {
                 return string.Empty;
             }
-            double num = (gearlevel - 1.0) * DmgText;
-            return "(" + values.pn(Math.Round(num, 0), false) + " Attack)";
+            double attack = (gearlevel - 1.0) * DmgText;
+            return "(" + values.pn(Math.Round(attack, 0), false) + " Attack)";
         }
     }
 
     public double GetPassiveCost(int number)
     {
-        double num1 = (double)basepassivecost + (passivelevel + 1.0) - 1.0;
+        double cost = basepassivecost + (passivelevel + 1.0) - 1.0;
         for (int index = 1; index < passivelevel + number - 1; ++index)
         {
-            num1 *= passivecostscale;
+            cost *= passivecostscale;
         }
-        return Math.Round(num1, 0);
+        return Math.Round(cost, 0);
     }
 }
