@@ -535,10 +535,10 @@ public class save {
 	}
 	public double ClickBaseDmg{
 		get{
-			double d=1+((double)stoneclicklevel*stoneclickmulti);
+			double d=1+(stoneclicklevel*stoneclickmulti);
 			if(aceared.Count>0){
 				for(int i=0;i<aceared.Count;i++){
-					if((int)values.mm.allac[aceared[i]].Type==(int)actype.clickdmg){
+					if(values.mm.allac[aceared[i]].Type==actype.clickdmg){
 						d+=values.mm.allac[aceared[i]].bonus;
 					}
 				}
@@ -557,7 +557,7 @@ public class save {
 		tot*=1-(heromult("trevor")/100);
 		double mult=1;
 		for(int i=0;i<aceared.Count;i++){
-			if((int)values.mm.allac[aceared[i]].Type==(int)actype.nexuscost){
+			if(values.mm.allac[aceared[i]].Type==actype.nexuscost){
 				mult-=values.mm.allac[aceared[i]].bonus;
 			}
 		}
@@ -594,11 +594,11 @@ public class save {
 	}
 	public double AutoDmg{
 		get{
-			return (double)values.autoperlevel*(double)stoneautolevel*(double)stoneautomulti
-				*System.Math.Pow(1+(double)values.nexusitemdmg,nexushelditems.FindAll(x=>x==1).Count)
-				*System.Math.Pow(1+(double)values.nexusitemdmgt2,nexushelditems.FindAll(x=>x==11).Count)
-					*System.Math.Pow(1+(double)values.nexusitemdmgt3,nexushelditems.FindAll(x=>x==21).Count)
-					*System.Math.Pow(1+(double)values.nexusitemdmgt4,nexushelditems.FindAll(x=>x==31).Count)
+			return values.autoperlevel*stoneautolevel*stoneautomulti
+				*System.Math.Pow(1+values.nexusitemdmg,nexushelditems.FindAll(x=>x==1).Count)
+				*System.Math.Pow(1+values.nexusitemdmgt2,nexushelditems.FindAll(x=>x==11).Count)
+					*System.Math.Pow(1+values.nexusitemdmgt3,nexushelditems.FindAll(x=>x==21).Count)
+					*System.Math.Pow(1+values.nexusitemdmgt4,nexushelditems.FindAll(x=>x==31).Count)
 				;
 		}
 	}
@@ -613,7 +613,7 @@ public class save {
 		tot*=1-(heromult("trevor")/100);
 		double mult=1;
 		for(int i=0;i<aceared.Count;i++){
-			if((int)values.mm.allac[aceared[i]].Type==(int)actype.nexuscost){
+			if(values.mm.allac[aceared[i]].Type==actype.nexuscost){
 				mult-=values.mm.allac[aceared[i]].bonus;
 			}
 		}
@@ -672,7 +672,7 @@ public class save {
 			double v=1;
 			if(aceared.Count>0){
 				for(int i=0;i<aceared.Count;i++){
-					if((int)values.mm.allac[aceared[i]].Type==(int)actype.dps){
+					if(values.mm.allac[aceared[i]].Type==actype.dps){
 						v*=1+values.mm.allac[aceared[i]].bonus;
 					}
 				}
