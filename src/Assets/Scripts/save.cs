@@ -488,14 +488,14 @@ public class save {
 	
 	
 	public void UpgradeCount(){
-		int stuff=stoneclicklevel+stoneautolevel;
-		if(stuff>=30)
+		int upgrades=stoneclicklevel+stoneautolevel;
+		if(upgrades>=30)
 			values.mm.AddReward(32);
-		if(stuff>=100)
+		if(upgrades>=100)
 			values.mm.AddReward(33);
-		if(stuff>=250)
+		if(upgrades>=250)
 			values.mm.AddReward(34);
-		if(stuff>=500)
+		if(upgrades>=500)
 			values.mm.AddReward(35);
 	}
 	public string clicklevel{
@@ -588,8 +588,7 @@ public class save {
 		get{
 			if(stoneautolevel==0)
 				return string.Empty;
-			string d=" Level "+stoneautolevel.ToString();
-			return d;
+			return " Level "+stoneautolevel.ToString();
 		}
 	}
 	public double AutoDmg{
@@ -770,9 +769,9 @@ public class save {
 		DropItem();
 		return moneyminmult;
 	}
-	public double getexp(double evel,bool istest){
+	public double getexp(double level,bool istest){
 
-		double expmult=1*System.Math.Pow(values.expgainedscale,evel);
+		double expmult=1*System.Math.Pow(values.expgainedscale,level);
 		expmult*=GoldExpMult();
 		if(values.mm.hasskill("galvin")==true)
 			expmult*=2;
@@ -794,7 +793,7 @@ public class save {
 		return expmult;
 	}
 	public bool addexp(double value){
-		int ferst=curlevel;
+		int startlevel=curlevel;
 		double valrem=0;
 		while(true){
 			valrem=value-(stonemaxexp-stonecurexp);
@@ -811,7 +810,7 @@ public class save {
 			}
 			break;
 		}
-		if(curlevel==ferst)
+		if(curlevel==startlevel)
 			return false;
 
 		return true;
@@ -959,16 +958,15 @@ public class save {
 		if(istest==false)
 			moneygoldmult*=1+((heromult("tear")/100));
 		else{
-			double htail=(heromult("tear")/100)/10;
-			moneygoldmult*=1+htail;
+			double tearbonus=(heromult("tear")/100)/10;
+			moneygoldmult*=1+tearbonus;
 		}
 		return moneygoldmult;
 	}
 	public double GoldExpMult(){
 		if(mspecialtype != 1)
 			return 1;
-		double expgoldmult=values.goldexpdefault;
-		return expgoldmult;
+		return values.goldexpdefault;
 	}
 	public void DropItem(){
 		if(curlevel>=tounlockdp && curlevel>10 && dpforever>0 || mspecialtype==2){
@@ -1113,8 +1111,8 @@ public class save {
 						possiblevals.Add(605);
 					}
 				}
-				int chance=possiblevals[Random.Range(0,possiblevals.Count)];
-				wtodrop.Add(chance);
+				int drop=possiblevals[Random.Range(0,possiblevals.Count)];
+				wtodrop.Add(drop);
 				values.mm.TurnOnChest();
 			}
 		}
@@ -1149,16 +1147,16 @@ public class save {
 	}
 
 	public ichar findhero(string internalname){
-		ichar chars=gamechars.Find(y=>y.internalname==internalname);
-		if(chars.passivelevel==0 || chars.isbought==false)
+		ichar hero=gamechars.Find(y=>y.internalname==internalname);
+		if(hero.passivelevel==0 || hero.isbought==false)
 			return null;
-		return chars;
+		return hero;
 	}
 	public double heromult(string internalname){
-		ichar chars=gamechars.Find(y=>y.internalname==internalname);
-		if(chars.passivelevel==0 || chars.isbought==false)
+		ichar hero=gamechars.Find(y=>y.internalname==internalname);
+		if(hero.passivelevel==0 || hero.isbought==false)
 			return 0;
-		return chars.passiveperlevel*chars.passivelevel;
+		return hero.passiveperlevel*hero.passivelevel;
 	}
 	public double mhppercent{
 		get{
