@@ -17,8 +17,8 @@ public class uibutton
     public bool mreleased = true;
 
     bool mtest;
-    Vector2 bitchvec;
-    Vector2 bitchvec2 = new Vector2();
+    Vector2 localpos;
+    Vector2 textlocalpos = new Vector2();
 
     bool ishidden;
     public Color selectco;
@@ -75,7 +75,7 @@ public class uibutton
             mreleased = false;
         }
         target.AddChild(mysprite);
-        bitchvec = mysprite.GetLocalMousePosition();
+        localpos = mysprite.GetLocalMousePosition();
         curcx = x;
         curcy = y;
         mainmenu = values.mm;
@@ -190,21 +190,21 @@ public class uibutton
         {
             return false;
         }
-        bitchvec = mysprite.GetLocalMousePosition();
+        localpos = mysprite.GetLocalMousePosition();
         if (hastext)
         {
-            bitchvec2 = mytext.GetLocalMousePosition();
+            textlocalpos = mytext.GetLocalMousePosition();
         }
         if (!textonly)
         {
-            if (mysprite.textureRect.Contains(bitchvec))
+            if (mysprite.textureRect.Contains(localpos))
             {
                 return true;
             }
         }
         if (hastext)
         {
-            if (mytext.textRect.Contains(bitchvec2))
+            if (mytext.textRect.Contains(textlocalpos))
             {
                 return true;
             }
@@ -215,10 +215,10 @@ public class uibutton
 
     public bool genmo()
     {
-        Vector2 test3 = this.mysprite.GetLocalMousePosition();
+        Vector2 mousepos = this.mysprite.GetLocalMousePosition();
         if (!this.textonly)
         {
-            if (mysprite.textureRect.Contains(test3))
+            if (mysprite.textureRect.Contains(mousepos))
             {
                 return true;
             }
@@ -246,14 +246,14 @@ public class uibutton
             return false;
         }
 
-        bitchvec = mysprite.GetLocalMousePosition();
+        localpos = mysprite.GetLocalMousePosition();
         if (hastext)
         {
-            bitchvec2 = mytext.GetLocalMousePosition();
+            textlocalpos = mytext.GetLocalMousePosition();
         }
         if (!textonly)
         {
-            if (mysprite.textureRect.Contains(bitchvec))
+            if (mysprite.textureRect.Contains(localpos))
             {
                 ismo = true;
                 setmo();
@@ -265,7 +265,7 @@ public class uibutton
         }
         else
         {
-            if (mytext.textRect.Contains(bitchvec2))
+            if (mytext.textRect.Contains(textlocalpos))
             {
                 ismo = true;
                 setmo();
@@ -317,14 +317,14 @@ public class uibutton
         }
 
         mtest = Input.GetMouseButton(0);
-        bitchvec = mysprite.GetLocalMousePosition();
+        localpos = mysprite.GetLocalMousePosition();
         if (hastext)
         {
-            bitchvec2 = mytext.GetLocalMousePosition();
+            textlocalpos = mytext.GetLocalMousePosition();
         }
         if (!textonly)
         {
-            if (mysprite.textureRect.Contains(bitchvec))
+            if (mysprite.textureRect.Contains(localpos))
             {
                 setmo();
             }
@@ -335,7 +335,7 @@ public class uibutton
         }
         else
         {
-            if (mytext.textRect.Contains(bitchvec2))
+            if (mytext.textRect.Contains(textlocalpos))
             {
                 setmo();
             }
@@ -367,7 +367,7 @@ public class uibutton
                     {
                         if (!textonly)
                         {
-                            if (mysprite.textureRect.Contains(bitchvec))
+                            if (mysprite.textureRect.Contains(localpos))
                             {
                                 clearmo();
                                 if (uisound > -1)
@@ -383,7 +383,7 @@ public class uibutton
                         }
                         if (hastext)
                         {
-                            if (mytext.textRect.Contains(bitchvec2))
+                            if (mytext.textRect.Contains(textlocalpos))
                             {
                                 clearmo();
                                 if (uisound > -1)
@@ -422,17 +422,17 @@ public class uibutton
         bool ret = false;
         foreach (FTouch touch1 in touch)
         {
-            bitchvec = mysprite.GlobalToLocal(touch1.position);
+            localpos = mysprite.GlobalToLocal(touch1.position);
             if (hastext)
             {
-                bitchvec2 = mytext.GlobalToLocal(touch1.position);
+                textlocalpos = mytext.GlobalToLocal(touch1.position);
             }
             if (touch1.phase == TouchPhase.Ended || touch1.phase == TouchPhase.Canceled)
             {
                 mreleased = true;
             }
-            if (mysprite.textureRect.Contains(bitchvec) ||
-                hastext && this.mytext.textRect.Contains(bitchvec2))
+            if (mysprite.textureRect.Contains(localpos) ||
+                hastext && this.mytext.textRect.Contains(textlocalpos))
             {
                 if (touch1.phase == TouchPhase.Began ||
                     touch1.phase == TouchPhase.Moved ||
@@ -571,7 +571,7 @@ public class uibutton
         }
     }
 
-    public void settarget(float cxx, float cyx, float speed, int actdelay = 0,
+    public void settarget(float cx, float cy, float speed, int actdelay = 0,
         bool fast = false)
     {
         if (ismoving)
@@ -590,8 +590,8 @@ public class uibutton
 
         quick = fast;
         clearmo();
-        this.curcx = cxx;
-        this.curcy = cyx;
+        this.curcx = cx;
+        this.curcy = cy;
         if (hastext)
         {
             this.movetargettext.x = curcx + textoffx;
@@ -632,15 +632,15 @@ public class uibutton
         }
         if (!textonly)
         {
-            bitchvec = Vector2.Lerp(movestart, movetarget, movedur);
-            mysprite.x = bitchvec.x;
-            mysprite.y = bitchvec.y;
+            localpos = Vector2.Lerp(movestart, movetarget, movedur);
+            mysprite.x = localpos.x;
+            mysprite.y = localpos.y;
         }
         if (hastext)
         {
-            bitchvec = Vector2.Lerp(movestarttext, movetargettext, movedur);
-            mytext.x = bitchvec.x;
-            mytext.y = bitchvec.y;
+            localpos = Vector2.Lerp(movestarttext, movetargettext, movedur);
+            mytext.x = localpos.x;
+            mytext.y = localpos.y;
         }
         if (movedur >= 1.0f)
         {
