@@ -162,7 +162,7 @@ public class movesprite
 
     private float movespeed;
 
-    private Vector2 bitchvec;
+    private Vector2 curpos;
     bool quickmove;
     private void move()
     {
@@ -180,17 +180,17 @@ public class movesprite
         {
             movedur = 1.0f;
         }
-        bitchvec = Vector2.Lerp(movestart, movetarget, movedur);
+        curpos = Vector2.Lerp(movestart, movetarget, movedur);
         if (hassprite)
         {
-            mysprite.x = bitchvec.x;
-            mysprite.y = bitchvec.y;
+            mysprite.x = curpos.x;
+            mysprite.y = curpos.y;
         }
         if (hastext)
         {
-            bitchvec = Vector2.Lerp(movestart, movetargettext, movedur);
-            mytext.x = bitchvec.x;
-            mytext.y = bitchvec.y;
+            curpos = Vector2.Lerp(movestart, movetargettext, movedur);
+            mytext.x = curpos.x;
+            mytext.y = curpos.y;
         }
         if (movedur >= 1.0f)
         {
