@@ -47,18 +47,18 @@ public class FutileAspect : MonoBehaviour {
             int h = Screen.height / 3;
             if (h > w)
             {
-                int supop = w;
-                if (supop < 160) { supop = 160; }
-                w = supop * 4;
-                h = supop * 3;
+                int unit = w;
+                if (unit < 160) { unit = 160; }
+                w = unit * 4;
+                h = unit * 3;
                 Screen.SetResolution(w, h, Screen.fullScreen);
             }
             if (w > h * 1.65)
             {
-                int supop = h;
-                if (supop < 160) { supop = 160; }
-                w = supop * 4;
-                h = supop * 3;
+                int unit = h;
+                if (unit < 160) { unit = 160; }
+                w = unit * 4;
+                h = unit * 3;
                 Screen.SetResolution(w, h, Screen.fullScreen);
             }             
         }
@@ -102,9 +102,9 @@ public class FutileAspect : MonoBehaviour {
 
 
 
-        foreach (FCon i in fakecon)
+        foreach (FCon fc in fakecon)
         {
-            i.Update();
+            fc.Update();
         }
     }
 
@@ -120,9 +120,9 @@ public class FutileAspect : MonoBehaviour {
         instance.fakecon.Add(source);
     }
 
-    public static void RemoveFcon(FCon source, FContainer source2)
+    public static void RemoveFcon(FCon source, FContainer container)
     {
-        allcons.Remove(source2);
+        allcons.Remove(container);
         instance.fakecon.Remove(source);
     }
 
