@@ -106,32 +106,32 @@ public class FCon
                         ClearBTag(tagname);
                         if (SelectOnClick)
                             uibnew[s].selecton();
-                        string m = uibnew[s].mytype.Replace(tagname, string.Empty);
-                        spectag = System.Convert.ToInt16(m);
+                        string tagnum = uibnew[s].mytype.Replace(tagname, string.Empty);
+                        spectag = System.Convert.ToInt16(tagnum);
                         return true;
                     }
         }
         else
         {
             recievedtouch = true;
-            bool m = false;
-            bool f = false;
+            bool clicked = false;
+            bool found = false;
             foreach (string s in uibnames)
                 if (s.Contains(tagname))
-                    if (!f)
+                    if (!found)
                     {
-                        m = uibnew[s].check(touches, false);
-                        if (m == true)
+                        clicked = uibnew[s].check(touches, false);
+                        if (clicked == true)
                         {
-                            f = true;
+                            found = true;
                             ClearBTag(tagname);
                             if (SelectOnClick)
                                 uibnew[s].selecton();
-                            string mm = uibnew[s].mytype.Replace(tagname, string.Empty);
-                            spectag = System.Convert.ToInt16(mm);
+                            string tagnum = uibnew[s].mytype.Replace(tagname, string.Empty);
+                            spectag = System.Convert.ToInt16(tagnum);
                         }
                     }
-            if (m == true)
+            if (clicked == true)
                 return true;
         }
         spectag = -1;
@@ -172,14 +172,14 @@ public class FCon
 
     public void AddBut(string mopic_, string nomopic_, int x, int y, int mosound_, string mytype_, bool ingamemo, float scale = 1, int bx = -1, int by = -1)
     {
-        uibutton x1 = new uibutton(mopic_, nomopic_, x, y, mosound_, mytype_, ref mycon);
-        x1.mysprite.scale = scale * 2;
+        uibutton button = new uibutton(mopic_, nomopic_, x, y, mosound_, mytype_, ref mycon);
+        button.mysprite.scale = scale * 2;
         if (bx > -1)
-            x1.mysprite.width = bx;
+            button.mysprite.width = bx;
         if (by > -1)
-            x1.mysprite.height = by;
-        x1.ingamemo = ingamemo;
-        uibnew.Add(mytype_, x1);
+            button.mysprite.height = by;
+        button.ingamemo = ingamemo;
+        uibnew.Add(mytype_, button);
         uibnames.Add(mytype_);
     }
 
@@ -462,18 +462,18 @@ public class FCon
         foreach (movesprite v in move)
             if (v.name == bname)
             {
-                Vector2 GMP = new Vector2();
+                Vector2 pos = new Vector2();
                 if (v.hassprite)
                 {
-                    GMP.x = v.mysprite.x;
-                    GMP.y = v.mysprite.y;
+                    pos.x = v.mysprite.x;
+                    pos.y = v.mysprite.y;
                 }
                 if (v.hastext)
                 {
-                    GMP.x = v.mytext.x;
-                    GMP.y = v.mytext.y;
+                    pos.x = v.mytext.x;
+                    pos.y = v.mytext.y;
                 }
-                return GMP;
+                return pos;
             }
         Debug.Log(bname + " not found:getmpos");
         return Vector2.up;
