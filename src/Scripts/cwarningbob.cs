@@ -14,7 +14,7 @@ public class cwarningbob : MonoBehaviour
 
 	private void Start()
 	{
-		startsize = base.transform.localScale;
+		startsize = transform.localScale;
 		maxsize = startsize * 1.125f;
 		minsize = startsize * 0.875f;
 	}
@@ -28,7 +28,7 @@ public class cwarningbob : MonoBehaviour
 		if (up)
 		{
 			dur += 0.025f;
-			base.transform.localScale = Vector3.Lerp(minsize, maxsize, dur);
+			transform.localScale = Vector3.Lerp(minsize, maxsize, dur);
 			if (dur >= 1f)
 			{
 				up = false;
@@ -38,7 +38,7 @@ public class cwarningbob : MonoBehaviour
 		else
 		{
 			dur += 0.025f;
-			base.transform.localScale = Vector3.Lerp(maxsize, minsize, dur);
+			transform.localScale = Vector3.Lerp(maxsize, minsize, dur);
 			if (dur >= 1f)
 			{
 				up = true;
