@@ -19,7 +19,7 @@ public class cbounce : MonoBehaviour
 	public void TurnOn(Vector3 pos)
 	{
 		rb.isKinematic = false;
-		base.transform.position = pos;
+		transform.position = pos;
 		rb.WakeUp();
 		rb.AddForce(UnityEngine.Random.Range(-75f, 75f), UnityEngine.Random.Range(50f, 75f), UnityEngine.Random.Range(-75f, 75f));
 		spbody.enabled = true;
@@ -56,7 +56,7 @@ public class cbounce : MonoBehaviour
 		{
 			StartCoroutine("Escape");
 		}
-		spbody.sortingOrder = values.mm.sortz(base.transform);
+		spbody.sortingOrder = values.mm.sortz(transform);
 	}
 
 	private IEnumerator Escape()
@@ -64,12 +64,12 @@ public class cbounce : MonoBehaviour
 		spshadow.enabled = false;
 		rb.isKinematic = true;
 		float dur = 0f;
-		Vector3 startpos = base.transform.position;
+		Vector3 startpos = transform.position;
 		while (dur < 1f)
 		{
 			Vector3 targett = values.mm.mainc.transform.position;
 			targett.y += 0.25f;
-			base.transform.position = Vector3.Lerp(startpos, targett, dur);
+			transform.position = Vector3.Lerp(startpos, targett, dur);
 			dur += 0.065f;
 			yield return new WaitForSeconds(0.02f);
 		}
@@ -83,12 +83,12 @@ public class cbounce : MonoBehaviour
 			return;
 		}
 		RaycastHit hitInfo;
-		if (Physics.Raycast(new Ray(base.transform.position, Vector3.down), out hitInfo, 1f, 256))
+		if (Physics.Raycast(new Ray(transform.position, Vector3.down), out hitInfo, 1f, 256))
 		{
-			Vector3 vector = hitInfo.point;
-			vector.z += 0.04f;
-			vector.y += 0.015f;
-			spshadow.transform.position = vector;
+			Vector3 shadowpos = hitInfo.point;
+			shadowpos.z += 0.04f;
+			shadowpos.y += 0.015f;
+			spshadow.transform.position = shadowpos;
 		}
 	}
 }
