@@ -101,24 +101,24 @@ public class cyrstalbob : MonoBehaviour
 
 	private void Start()
 	{
-		upperpos = base.transform.position;
+		upperpos = transform.position;
 		upperpos.y += 0.09f;
-		lowerpos = base.transform.position;
+		lowerpos = transform.position;
 		lowerpos.y -= 0.15f;
 		StartCoroutine("Move");
-		sp.sortingOrder = values.mm.sortz(base.transform);
+		sp.sortingOrder = values.mm.sortz(transform);
 	}
 
 	private void Awake()
 	{
 		orbits = new List<corbit>(GetComponentsInChildren<corbit>());
-		double num = 360f / orbits.Count;
-		int num2 = 0;
-		foreach (corbit corbit in orbits)
+		double spacing = 360f / orbits.Count;
+		int index = 0;
+		foreach (corbit orbit in orbits)
 		{
-			corbit.gameObject.SetActive(value: false);
-			orbitrange.Add((float)num2 * num);
-			num2++;
+			orbit.gameObject.SetActive(false);
+			orbitrange.Add(index * spacing);
+			index++;
 		}
 	}
 
@@ -139,7 +139,7 @@ public class cyrstalbob : MonoBehaviour
 				if (up)
 				{
 					dur += 0.03f;
-					base.transform.position = Vector3.Lerp(lowerpos, upperpos, dur);
+					transform.position = Vector3.Lerp(lowerpos, upperpos, dur);
 					if (dur >= 1f)
 					{
 						up = false;
@@ -148,7 +148,7 @@ public class cyrstalbob : MonoBehaviour
 				else
 				{
 					dur -= 0.03f;
-					base.transform.position = Vector3.Lerp(lowerpos, upperpos, dur);
+					transform.position = Vector3.Lerp(lowerpos, upperpos, dur);
 					if (dur <= 0f)
 					{
 						up = true;
@@ -161,29 +161,29 @@ public class cyrstalbob : MonoBehaviour
 
 	public void setorbits(List<int> ob)
 	{
-		List<int> list = new List<int>();
+		List<int> spriteids = new List<int>();
 		for (int i = 0; i < ob.Count; i++)
 		{
-			list.Add(ob[i]);
+			spriteids.Add(ob[i]);
 		}
-		int count = values.mm.S.nexushelditems.FindAll((int x) => x == 2).Count;
+		int count = values.mm.S.nexushelditems.FindAll(x => x == 2).Count;
 		for (int j = 0; j < count; j++)
 		{
-			list.Add(4);
+			spriteids.Add(4);
 			if (j > 10)
 			{
 				break;
 			}
 		}
-		RXRandom.Shuffle(list);
+		RXRandom.Shuffle(spriteids);
 		foreach (corbit orbit in orbits)
 		{
-			orbit.gameObject.SetActive(value: false);
+			orbit.gameObject.SetActive(false);
 		}
-		for (int k = 0; k < list.Count; k++)
+		for (int k = 0; k < spriteids.Count; k++)
 		{
-			orbits[k].gameObject.SetActive(value: true);
-			orbits[k].body.sprite = orbitsp[list[k]];
+			orbits[k].gameObject.SetActive(true);
+			orbits[k].body.sprite = orbitsp[spriteids[k]];
 			if (k + 2 >= orbits.Count)
 			{
 				break;
@@ -202,49 +202,49 @@ public class cyrstalbob : MonoBehaviour
 			if (orbits[i].gameObject.activeSelf)
 			{
 				orbitrange[i]++;
-				orbvec = miscfunctions.RotateV3(base.transform.position, orbitrange[i], 0.25f);
+				orbvec = miscfunctions.RotateV3(transform.position, orbitrange[i], 0.25f);
 				orbvec.y += 0.15f;
 				orbits[i].transform.position = orbvec;
 			}
 		}
-		bool flag = false;
+		bool shielded = false;
 		if (values.mm.skillsup.Count > 0)
 		{
 			if (values.mm.hasskill("ellen"))
 			{
-				flag = true;
+				shielded = true;
 				shieldbody.transform.Rotate(0f, 0f, 1f);
 				shieldbody.sprite = ((shieldbody.sprite != eshield0) ? eshield0 : eshield1);
 				shieldbody.color = Color.white;
 			}
 			if (values.mm.hasskill("ellenalt"))
 			{
-				flag = true;
+				shielded = true;
 				shieldbody.transform.Rotate(0f, 0f, -1f);
 				shieldbody.sprite = ((shieldbody.sprite != eshield0) ? eshield0 : eshield1);
 				shieldbody.color = Color.black;
 			}
-			if (flag)
+			if (shielded)
 			{
-				shieldbody.gameObject.SetActive(value: true);
+				shieldbody.gameObject.SetActive(true);
 			}
 			else
 			{
-				shieldbody.gameObject.SetActive(value: false);
+				shieldbody.gameObject.SetActive(false);
 			}
 		}
 		else
 		{
-			shieldbody.gameObject.SetActive(value: false);
+			shieldbody.gameObject.SetActive(false);
 		}
 		if (values.mm.barryguardtick > 0)
 		{
-			barryshield.gameObject.SetActive(value: true);
+			barryshield.gameObject.SetActive(true);
 			barryshield.transform.Rotate(0f, 0f, 3f);
 		}
 		else
 		{
-			barryshield.gameObject.SetActive(value: false);
+			barryshield.gameObject.SetActive(false);
 		}
 	}
 }
