@@ -4,10 +4,10 @@ public class sortonce : MonoBehaviour
 {
 	private void Start()
 	{
-		SpriteRenderer component = GetComponent<SpriteRenderer>();
-		if (component != null)
+		SpriteRenderer sp = GetComponent<SpriteRenderer>();
+		if (sp != null)
 		{
-			component.sortingOrder = values.mm.sortz(component.transform);
+			sp.sortingOrder = values.mm.sortz(sp.transform);
 		}
 		Object.Destroy(this);
 	}
