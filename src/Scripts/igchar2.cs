@@ -60,7 +60,7 @@ public class igchar2 : MonoBehaviour {
     public bool stupidscale;
     public void loadadvframe(string name)
     {
-        TextAsset tm = mm.GetCharText(name);
+        TextAsset chartext = mm.GetCharText(name);
        
 
 
@@ -69,7 +69,7 @@ public class igchar2 : MonoBehaviour {
 
             renderComp.enabled = false;
 
-        string[] lines2split = tm.text.Split(new string[] {System.Environment.NewLine}, System.StringSplitOptions.None);
+        string[] lines2split = chartext.text.Split(new string[] {System.Environment.NewLine}, System.StringSplitOptions.None);
         string[] lines = lines2split[1].Split(new char[] { });
         advpc = int.Parse(lines[0]);
         advwidth = int.Parse(lines2split[2]);
@@ -116,7 +116,7 @@ public class igchar2 : MonoBehaviour {
             for (int i = 0; i < advpc; i++)
             {
 
-                GameObject newgm = (GameObject)Instantiate(mm.Basicsp, transform.position, Quaternion.identity);
+                GameObject newgm = Instantiate(mm.Basicsp, transform.position, Quaternion.identity);
                 newgm.name = advnames[i];
                 newgm.transform.parent = transform;
                 SpriteRenderer sp = newgm.GetComponent<SpriteRenderer>();
@@ -173,8 +173,8 @@ public class igchar2 : MonoBehaviour {
 
 
 
-        aset m = playermoves.Find(x => x.name == "swing");
-        if (m != null) { hitframe = m.end - 4; }
+        aset swing = playermoves.Find(x => x.name == "swing");
+        if (swing != null) { hitframe = swing.end - 4; }
 
 
 
@@ -921,12 +921,12 @@ public class monster :igchar2 {
     }
 
     void ShadowFix()
-    {   RaycastHit hirc;
-        if (Physics.Raycast(new Ray(transform.position, Vector3.down), out hirc, 1, 1 << 8)) {
-            Vector3 nv = hirc.point;
-            nv.z = spshadow.transform.position.z;
-            nv.y = nv.y + 0.015f;
-            spshadow.transform.position = nv;
+    {   RaycastHit hit;
+        if (Physics.Raycast(new Ray(transform.position, Vector3.down), out hit, 1, 1 << 8)) {
+            Vector3 shadowpos = hit.point;
+            shadowpos.z = spshadow.transform.position.z;
+            shadowpos.y = shadowpos.y + 0.015f;
+            spshadow.transform.position = shadowpos;
         }
     }
 
