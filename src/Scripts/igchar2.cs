@@ -116,7 +116,7 @@ public class igchar2 : MonoBehaviour {
             for (int i = 0; i < advpc; i++)
             {
 
-                GameObject newgm = Instantiate(mm.Basicsp, transform.position, Quaternion.identity);
+                GameObject newgm = (GameObject)Instantiate(mm.Basicsp, transform.position, Quaternion.identity);
                 newgm.name = advnames[i];
                 newgm.transform.parent = transform;
                 SpriteRenderer sp = newgm.GetComponent<SpriteRenderer>();
