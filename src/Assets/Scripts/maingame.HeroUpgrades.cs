@@ -644,8 +644,7 @@ public partial class maingame : MonoBehaviour {
 	
 	public UnityEngine.TextAsset GetCharText(string cname){
 		
-		TextAsset sheet;
-		sheet = CharText.Find(x => x.name ==  cname);
+		TextAsset sheet = CharText.Find(x => x.name ==  cname);
 		
 		if(sheet != null){
 			return sheet;
