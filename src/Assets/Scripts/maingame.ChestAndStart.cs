@@ -385,14 +385,14 @@ public partial class maingame : MonoBehaviour {
 			chestbody.sprite=chestspr[0];
 		}
 	}
-	private void PickUpItemText(int itier,string source, bool fastmode){
+	private void PickUpItemText(int itemid,string source, bool fastmode){
 		List<ichar> bh = S.gamechars.FindAll (delegate(ichar x){ return x.isbought;});
 		if(bh.Count==0){
 			Debug.Log("zero heroes?");
 			return;
 		}
 		ichar taker = bh[Random.Range(0,bh.Count)];
-		if(itier==500){
+		if(itemid==500){
 			taker.gearlevel*=2;
 		}else{
 			double itemdmg = values.GetItemDmg (S.wtodrop [0]);

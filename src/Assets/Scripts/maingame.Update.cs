@@ -321,14 +321,14 @@ public partial class maingame : MonoBehaviour
         }
         if (skillbar.isvisible && S.activechars.Count > 0)
         {
-            miscint = -1;
+            hoverskill = -1;
             for (int i = 0; i < S.activechars.Count; i++)
             {
                 if (Application.isMobilePlatform == false)
                 {
                     if (skillbar.GenMo("ab" + i) == true)
                     {
-                        miscint = i;
+                        hoverskill = i;
                     }
                 }
                 if (S.gamechars[S.activechars[i]].activecdremain <= 0 && mousedown == true)
@@ -346,9 +346,9 @@ public partial class maingame : MonoBehaviour
 
             if (Application.isMobilePlatform == false)
             {
-                if (miscint > -1)
+                if (hoverskill > -1)
                 {
-                    abmocon.SetMoveText("text", S.gamechars[S.activechars[miscint]].ActiveTextDur, false, false);
+                    abmocon.SetMoveText("text", S.gamechars[S.activechars[hoverskill]].ActiveTextDur, false, false);
                     abmocon.ShowAll();
                 }
                 else

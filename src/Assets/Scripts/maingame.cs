@@ -44,7 +44,7 @@ public partial class maingame : MonoBehaviour
     bool helppaused;
     bool gamegoing = true;
     FTouchManager touchhandle;
-    int miscint;
+    int hoverskill;
     int buyamount = 1;
     int heroupsel = -1;
     int herouplayerbuy;

@@ -439,7 +439,7 @@ public class save {
 		//ellen skill
 		if(values.mm.hasskill("ellen")==false && values.mm.barryguardtick==-1 && values.mm.hasskill("ellenalt")==false){
 			for(int i=0;i<activechars.Count;i++){
-				hit *= gamechars[activechars[i]].EndText;
+				hit *= gamechars[activechars[i]].EndMult;
 			}
 		}else{
 			//nexus blocked
@@ -635,7 +635,7 @@ public class save {
 		v+=AutoDmg;
 		for(int i=0;i<gamechars.Count;i++){
 			if(gamechars[i].isbought==true && activechars.Contains(i)==true){
-				v+=(AutoDmg*gamechars[i].DmgText)*(1+(gamechars[i].gearlevel/2d))+gamechars[i].passivelevel*5;
+				v+=(AutoDmg*gamechars[i].DmgMult)*(1+(gamechars[i].gearlevel/2d))+gamechars[i].passivelevel*5;
 			}
 		}
 		if(gamechars.Find(x=>x.internalname=="aliceh").isbought==true){
@@ -829,7 +829,7 @@ public class save {
 		mspecialtype=0;
 		d=values.golddefault;
 		for(int i=0;i<activechars.Count;i++){
-			d *=2-gamechars[activechars[i]].LuckText;
+			d *=2-gamechars[activechars[i]].LuckMult;
 		}
 		d*=1+(heromult("ellen")/100);
 		if(nexushelditems.Contains(1007)==true)
@@ -846,7 +846,7 @@ public class save {
 		if(mspecialtype==0 && curlevel>=10 && dpforever>0 && simmode==false){
 			d=values.golddefault/5;
 			for(int i=0;i<activechars.Count;i++){
-				d *=2-gamechars[activechars[i]].LuckText;
+				d *=2-gamechars[activechars[i]].LuckMult;
 			}
 			d*=1+((heromult("ll")/100));
 			if(nexushelditems.Contains(1007)==true)

@@ -142,7 +142,7 @@ public class ichar
         }
     }
 
-    public double DmgText
+    public double DmgMult
     {
         get
         {
@@ -159,7 +159,7 @@ public class ichar
         }
     }
 
-    public double EndText
+    public double EndMult
     {
         get
         {
@@ -176,7 +176,7 @@ public class ichar
         }
     }
 
-    public double LuckText
+    public double LuckMult
     {
         get
         {
@@ -266,7 +266,7 @@ public class ichar
             {
                 return displayname;
             }
-            double attack = (gearlevel - 1.0) * DmgText;
+            double attack = (gearlevel - 1.0) * DmgMult;
             return displayname + " (" + values.pn(Math.Round(attack, 0), false) + " Attack)";
         }
     }
@@ -279,7 +279,7 @@ public class ichar
             {
                 return string.Empty;
             }
-            double attack = (gearlevel - 1.0) * DmgText;
+            double attack = (gearlevel - 1.0) * DmgMult;
             return "(" + values.pn(Math.Round(attack, 0), false) + " Attack)";
         }
     }
