@@ -90,15 +90,15 @@ public class igchar2 : MonoBehaviour {
               
 
                 lines = lines2split[onset].Split(new char[] { });
-                af.draworder.Add((int)System.Convert.ToInt16(lines[0]));
+                af.draworder.Add(System.Convert.ToInt16(lines[0]));
                 af.limbrot.Add(-57.29578f * System.Convert.ToSingle(lines[1]));
                 Vector2 nPos = new Vector2(System.Convert.ToSingle(lines[2]) / 200f, System.Convert.ToSingle(lines[3]) / -200f);
                 nPos.y += advheigt / 200f;
                 nPos.x -= advwidth/2f/200f;
                 af.limbs.Add(nPos);
                
-                af.limbset.Add((int)System.Convert.ToInt16(lines[4]));
-                af.limbtex.Add((int)System.Convert.ToInt16(lines[5]));
+                af.limbset.Add(System.Convert.ToInt16(lines[4]));
+                af.limbtex.Add(System.Convert.ToInt16(lines[5]));
                 af.flipped = System.Convert.ToBoolean(lines[6]);
                 af.hidden.Add(System.Convert.ToBoolean(lines[7]));
                 af.tp.Add(System.Convert.ToSingle(lines[8]));

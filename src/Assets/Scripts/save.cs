@@ -34,7 +34,7 @@ public class save {
 	public double lastexpgained=0;
 
 	public int curlevel=1;
-	public double nexushp=1000;
+	public double nexushp=values.nexusbasehp;
 	public double nexusmaxhp=values.nexusbasehp;
 	public bool nexusalive=true;
 	public double MDps=10;
@@ -570,7 +570,7 @@ public class save {
 		stoneclickmulti=1;
 		int extra=Mathf.FloorToInt(stoneclicklevel/5);
 		for(int i=0;i<extra;i++){
-			stoneclickmulti*=(double)1.05f;
+			stoneclickmulti*=1.05f;
 		}
 		UpgradeCount();
 	}
@@ -626,7 +626,7 @@ public class save {
 		stoneautomulti=1;
 		int extra=Mathf.FloorToInt(stoneautolevel/5);
 		for(int i=0;i<extra;i++){
-			stoneautomulti*=(double)1.17f;
+			stoneautomulti*=1.17f;
 		}
 		UpgradeCount();
 	}
